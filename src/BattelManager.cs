@@ -1,4 +1,3 @@
-using AB_Tools;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -307,7 +306,7 @@ public class BattelManager : MonoBehaviour {
             PanelManager.getInstance().HideFial();
             if (Victory)
             {
-                if (SceenChangeManager.getInstance().GetRewardList()==RewardList.Boss)
+                if (SceenChangeManager.getInstance().GetRewardList()==ItemType.BOSS)
                 {
                     MainSceneManager.getInstance().AddCengshu();
                     if (ChooseHeroPanel.getInstance().IsActive(4))

@@ -29,6 +29,8 @@ public enum BattelBuff_Enum{
 /// <summary>
 /// 战斗回合
 /// </summary>
+public class Orning { }
+
 public enum BattelRound
 {
     NotBattel,

@@ -447,6 +447,19 @@ public class CardManager : MonoBehaviour
     }
     #endregion
 
+    public int FindMyCodeMaxLeve(int id)
+    {
+        int max = 0;
+        for (int i = 0; i < HaveALLCard.Count; i++)
+        {
+            if (HaveALLCard[i].CardID == id && HaveALLCard[i].NowLimit > max)
+            {
+                max = HaveALLCard[i].NowLimit;
+            }
+        }
+        return max;
+    }
+
     public List<BattelCard> GetAllNoCard()
     {
         List<BattelCard> AllNoCard = new List<BattelCard>();

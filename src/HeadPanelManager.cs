@@ -410,6 +410,15 @@ public class HeadPanelManager : MonoBehaviour
 		this.ChangeBar();
 	}
 
+	/// <summary>
+	/// ownerIndex 0 is the hero, n the n-th monster of the battle.
+	/// </summary>
+	public void RemoveShield(int ownerIndex, int value)
+	{
+		BasicAttribute owner = ownerIndex == 0 ? (BasicAttribute)BattelManager.getInstance().GetHero() : BattelManager.getInstance().GetAllMonster()[ownerIndex - 1];
+		owner.AddArmor(-value);
+	}
+
 	public void ChangeIamge(string str)
 	{
 		this.iamge.spriteName = str;

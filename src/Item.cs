@@ -90,7 +90,7 @@ public class Item : MonoBehaviour
 		{
 			MoveManager.getInstance().FindingPath(this);
 		}
-		if (this.Informtion.ItemType == ItemType.zheguai)
+		if (this.Informtion.ItemType == ItemType.BOSS)
 		{
 			ItemManager.getInstance().ChangeTips("传送结界，击败Boss传送下一层");
 		}

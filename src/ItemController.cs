@@ -332,7 +332,13 @@ public class Type_8_Card_Dispose
 
 }
 
-public class RemoveCardShield_imblament {
+public class DelSkillItem { }
+
+public interface RemoveCardShield { }
+
+public interface BackCard { }
+
+public class RemoveCardShield_imblament : RemoveCardShield {
     public RemoveCardShield remove;
     /// <summary>
     /// guestIndex is not used. The shield is removed by value from ownerIndex.
@@ -342,14 +348,14 @@ public class RemoveCardShield_imblament {
     }
 }
 
-public class BackCard_imblament {
+public class BackCard_imblament : BackCard {
     public BackCard back;
     /// <summary>
     /// value is used as a card code. The card is added to the hand at the highest level of that
     /// card ID that CardManager finds. The code lookup must succeed, or setting NowLimit throws.
     /// </summary>
     public void BackCard(int ownerindex,int guestindex,int value) {
-        BattelCard c = GlobalDic.getInstance().GetBattelCardByCode(value.ToString());
+        BattelCard c = GlobalDic.getInstance().GetBattelCardByCode(value);
         c.NowLimit = CardManager.getInstance().FindMyCodeMaxLeve(c.CardID);
         CardManager.getInstance().AddShouPai(c.CardID,1,c.NowLimit);
         Debug.Log("getin");

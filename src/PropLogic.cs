@@ -23,7 +23,7 @@ public class PropLogic : MonoBehaviour {
         if(item.Code=="sanmangdan"||item.Code=="liumangdan"||item.Code=="jiumangdan" )
         {
             //恢复血条
-            if (BattelManager.getInstance().GetRound() == BattelRound.init)
+            if (BattelManager.getInstance().GetRound() == BattelRound.NotBattel)
             {
                 HeadPanelManager.getInstance().AddNowHP(int.Parse(item.TypeValue));
             }

@@ -23,7 +23,7 @@ public class PropPanelManager : MonoBehaviour {
 		UserItem = po;
 		UserItemindex = index;
 		OperationPanel.SetActive (true);
-		HeadPanelManager.getInstance ().ChangeColorName (po.GetData ().Quality, po.GetData ().Name, name);
+		HeadPanelManager.getInstance ().ChangeColorName (po.GetData ().Quality, po.GetData ().Name, name, false, null);
 		introduce.text = po.GetData ().Introduce;
 		if (UserItem.GetIsCanUse ()) {//如果当前可以使用
 			UseBtn.gameObject.GetComponent<BoxCollider> ().enabled =  true;
