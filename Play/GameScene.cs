@@ -77,6 +77,10 @@ public static class GameScene
         GameObject hero = Resources.NewTemplate("herobust_zhangliang");
         hero.AddComponent<Hero>().donghuatype = 1;
         Resources.Register("Prefabs/HeroModel/herobust_zhangliang", hero);
+        GameObject tile = Resources.NewTemplate("reference");
+        tile.AddComponent<Item>();
+        tile.AddComponent<BoxCollider>();
+        Scene<ItemManager>().reference = tile;
     }
 
     /// <summary>The inspector values the code depends on: list sizes and fixed indexes.</summary>

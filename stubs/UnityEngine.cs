@@ -366,8 +366,10 @@ namespace UnityEngine
             set { SetParent(value); }
         }
 
-        public void SetParent(Transform value)
+        /// <summary>Keeps the world position, as Unity does by default.</summary>
+        public void SetParent(Transform value, bool worldPositionStays = true)
         {
+            Vector3 world = position;
             if (parentTransform != null)
             {
                 parentTransform.children.Remove(this);
@@ -376,6 +378,10 @@ namespace UnityEngine
             if (value != null)
             {
                 value.children.Add(this);
+            }
+            if (worldPositionStays)
+            {
+                position = world;
             }
         }
 
