@@ -102,5 +102,10 @@ public static class GameScene
         props.daoju1.index = 1;
         props.daoju2.index = 2;
         props.daoju3.index = 3;
+        // issue 4: AudioManager.Awake restores the sound settings through PanelManager, so it wakes after it; the monster browser's models, hidden until shown
+        Scene<AudioManager>().transform.SetParent(Scene<AudioManager>().transform.parent);
+        CreatMonster creat = Scene<CreatMonster>();
+        creat.ChooseMonster = JsonIO.MonsterInformationDic(((TextAsset)Resources.Load("Config/MonsterAIConfig")).text).Values.Select(m => Child<Monster>(creat, m.MonsterCode)).ToList();
+        creat.ChooseMonster.ForEach(m => m.gameObject.SetActive(false));
     }
 }
