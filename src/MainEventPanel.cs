@@ -20,17 +20,31 @@ public class MainEventPanel : MonoBehaviour
         instance = this;
     }
 
+    //是否在城镇中
+    private bool isincity = false;
+
     public bool IsInCity()
     {
-        return false;
+        return isincity;
     }
 
+    //城镇面板
+    public GameObject CityPanel;
+
+    //进入城镇
     public void ShowCityEventPanel()
     {
+        isincity = true;
+        CityPanel.SetActive(true);
+        MoveManager.getInstance().BanMove();
     }
 
+    //离开城镇
     public void ToMain()
     {
+        isincity = false;
+        CityPanel.SetActive(false);
+        MoveManager.getInstance().ToMove();
     }
 
     public void HideGuaiwu()
