@@ -143,7 +143,7 @@ public class CardShop : MonoBehaviour
     /// </summary>
     public void ChooseBtn()
     {
-        if (!information.GetInformation().issold && HeadPanelManager.getInstance().IsCanBuy(information.GetInformation().mony))
+        if (!information.GetInformation().issold && HeadPanelManager.getInstance().IsCanBuy(int.Parse(moneylabel.text)))
         {
             this.ReturnBtn();
             Debug.Log("购买卡牌：" + information.GetInformation().card.CardName);
