@@ -204,7 +204,7 @@ namespace UnityEngine
             {
                 MethodInfo[] found = t.GetMethods(All | BindingFlags.DeclaredOnly).Where(m => m.Name == name).ToArray();
                 MethodInfo best = found.FirstOrDefault(m => m.GetParameters().Length == argumentCount)
-                    ?? found.FirstOrDefault(m => m.GetParameters().Length <= Math.Max(argumentCount, 0));
+                    ?? found.FirstOrDefault(m => m.GetParameters().Length <= argumentCount);
                 if (best != null)
                 {
                     return best;

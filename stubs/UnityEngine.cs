@@ -243,7 +243,7 @@ namespace UnityEngine
         {
             foreach (Component c in components.ToArray())
             {
-                MethodInfo m = Engine.FindMethod(c.GetType(), methodName, value == null ? -1 : 1);
+                MethodInfo m = Engine.FindMethod(c.GetType(), methodName, 1);
                 if (m != null)
                 {
                     m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value });
