@@ -81,6 +81,8 @@ public static class GameScene
         tile.AddComponent<Item>();
         tile.AddComponent<BoxCollider>();
         Scene<ItemManager>().reference = tile;
+        // issue 6: the hero model's own collider (Hero.collider), which meets the tiles' triggers
+        hero.GetComponent<Hero>().collider = hero.AddComponent<CapsuleCollider>();
     }
 
     /// <summary>The inspector values the code depends on: list sizes and fixed indexes.</summary>

@@ -20,17 +20,33 @@ public class MainEventPanel : MonoBehaviour
         instance = this;
     }
 
+    public GameObject CityPanel;     //城市面板
+    public GameObject JiYuanPanel;   //机缘面板
+    private bool isincity = false;   //是否在城市中
+
     public bool IsInCity()
     {
-        return false;
+        return isincity;
     }
 
+    /// <summary>
+    /// 进入城市
+    /// </summary>
     public void ShowCityEventPanel()
     {
+        isincity = true;
+        CityPanel.SetActive(true);
     }
 
+    /// <summary>
+    /// 离开城市和机缘，回到大地图
+    /// </summary>
     public void ToMain()
     {
+        isincity = false;
+        CityPanel.SetActive(false);
+        JiYuanPanel.SetActive(false);
+        MoveManager.getInstance().ToMove();
     }
 
     public void HideGuaiwu()
