@@ -20,30 +20,32 @@ public class MainEventPanel : MonoBehaviour
         instance = this;
     }
 
-    //是否在城镇中
-    private bool isincity = false;
+    public GameObject CityPanel;     //城市面板
+    public GameObject JiYuanPanel;   //机缘面板
+    private bool isincity = false;   //是否在城市中
 
     public bool IsInCity()
     {
         return isincity;
     }
 
-    //城镇面板
-    public GameObject CityPanel;
-
-    //进入城镇
+    /// <summary>
+    /// 进入城市
+    /// </summary>
     public void ShowCityEventPanel()
     {
         isincity = true;
         CityPanel.SetActive(true);
-        MoveManager.getInstance().BanMove();
     }
 
-    //离开城镇
+    /// <summary>
+    /// 离开城市和机缘，回到大地图
+    /// </summary>
     public void ToMain()
     {
         isincity = false;
         CityPanel.SetActive(false);
+        JiYuanPanel.SetActive(false);
         MoveManager.getInstance().ToMove();
     }
 
