@@ -14,7 +14,9 @@ public class CityTests
         PlayerPrefs.SetInt("MaxDifficulty_Hero1", tier);
         Scene.Run("MenuManager.GameStart");
         if (tier > 0) Scene.Run("ChooseHeroPanel.JinJieBtn");
-        Scene.Run("ChooseHeroPanel.SureBtn", "RandomManager.InitSeet 7", "XinShouPanel.Chuangdangjianghu", "MainEventPanel.ShowCityEventPanel");
+        Scene.Run("ChooseHeroPanel.SureBtn", "RandomManager.InitSeet 7", "XinShouPanel.Chuangdangjianghu");
+        Item town = Engine.ActiveComponents(typeof(Item)).Cast<Item>().First(i => i.Informtion.ItemType == ItemType.Building);
+        Scene.Run("MoveManager.SetPosition " + town.Informtion.x + " " + town.Informtion.y, "MoveManager.CheckMove");
         Scene.Get<HeadPanelManager>().InitMoney(gold);
     }
 
