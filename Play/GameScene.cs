@@ -102,5 +102,11 @@ public static class GameScene
         props.daoju1.index = 1;
         props.daoju2.index = 2;
         props.daoju3.index = 3;
+        // issue 10: the big encounter's three offer rows inside the encounter panel; the hint button
+        MainEventPanel main = Scene<MainEventPanel>();
+        main.JiYuanPanel = new GameObject("JiYuanPanel");
+        main.JiYuanPanel.transform.SetParent(main.transform);
+        main.jiangshanglist = Rows<JiYuan_JiangShangItem>(main.JiYuanPanel.transform, "jiangshang", 3);
+        Child<XiaoTiShi>(main, "XiaoTiShi");
     }
 }

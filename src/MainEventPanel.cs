@@ -31,18 +31,191 @@ public class MainEventPanel : MonoBehaviour
 
     public void ToMain()
     {
+        JiYuanPanel.SetActive(false);
+        MoveManager.getInstance().ToMove();
     }
 
     public void HideGuaiwu()
     {
     }
 
+    //机缘面板
+    public GameObject JiYuanPanel;
+    public UISprite jiyuanimage;
+    public UILabel jiyuanname;
+    public UILabel jiyuantalk;
+    //大机缘的奖励行
+    public List<JiYuan_JiangShangItem> jiangshanglist;
+    //小机缘的两个按钮
+    public GameObject jiyuanbtn;
+    public UILabel btn1label;
+    public UILabel btn2label;
+
+    private JiYuanItem_Big nowbig;   //当前的大机缘
+    private JiYuanItem_Small nowsmall;   //当前的小机缘
+
+    /// <summary>
+    /// The big encounters: each offers one card, one relic and one item drawn from the floor's
+    /// pools, free or at their shop price.
+    /// </summary>
+    private List<JiYuanItem_Big> JiYuanBigList = new List<JiYuanItem_Big>()
+    {
+        new JiYuanItem_Big() { image = "herohead_fengbaozhiling_84", modelname = "隐世高人", talk = "少侠与老夫有缘，这几件东西任选其一，拿去吧。", overtalk = "好生用它，江湖路远，后会有期。", propitem = new JiYuanProp() { isneedmoney = false } },
+        new JiYuanItem_Big() { image = "herohead_aotiankuangzhan_84", modelname = "云游商人", talk = "走过路过不要错过，都是好东西，少侠看上哪件？", overtalk = "承蒙惠顾，少侠慢走。", propitem = new JiYuanProp() { isneedmoney = true } },
+    };
+
+    /// <summary>
+    /// The small encounters. type is what btn1 gives (1 time stone, 2 relic, 3 card, 4 item) for
+    /// needmoney gold; returntype is what btn2 gives: 1 the reply returntalk2_1 only, 2 the reply
+    /// returntalk2_2 and a fight with the monster monstercode.
+    /// </summary>
+    private List<JiYuanItem_Small> JiYuanSmallList = new List<JiYuanItem_Small>()
+    {
+        new JiYuanItem_Small() { image = "herohead_leidianzhizhu_84", modelname = "石匠", activetalk = "我这有一块普通时空石，五十两卖给少侠，要不要？", btn1 = "购买", btn2 = "不要", returntalk1 = "少侠好眼力，快打开看看。", returntalk2_1 = "不识货，罢了罢了。", type = 1, needmoney = 50, returntype = 1 },
+        new JiYuanItem_Small() { image = "mercenaryhead_bingshuangnvhuang_84", modelname = "落难侠女", activetalk = "多谢少侠出手相救，这件宝物就送给你吧。", btn1 = "收下", btn2 = "不必了", returntalk1 = "宝物赠英雄，后会有期。", returntalk2_1 = "少侠高义，后会有期。", type = 2, needmoney = 0, returntype = 1 },
+        new JiYuanItem_Small() { image = "herohead_jinglingwang_84", modelname = "醉酒刀客", activetalk = "陪我喝一杯，这本秘籍就送你；不喝，就陪我练练刀！", btn1 = "喝一杯", btn2 = "不喝", returntalk1 = "痛快！秘籍拿去。", returntalk2_2 = "不给面子？看刀！", type = 3, needmoney = 0, returntype = 2 },
+        new JiYuanItem_Small() { image = "npchead_xieeyoulong_84", modelname = "药童", activetalk = "师父让我把这颗丹药送给有缘人，少侠可愿收下？", btn1 = "收下", btn2 = "婉拒", returntalk1 = "少侠保重。", returntalk2_1 = "那我再去寻别的有缘人。", type = 4, needmoney = 0, returntype = 1 },
+    };
+
+    /// <summary>
+    /// 触发机缘：由随机种子抽取大机缘或小机缘，奖励按当前层数抽取
+    /// </summary>
     public void ShowJiYuan(Item item)
     {
+        int randtype = MainSceneManager.getInstance().GetCengshu();
+        JiYuanPanel.SetActive(true);
+        if (RandomManager.getInstance().RandomRange(0, 2) == 0)
+        {
+            // Clone is shallow, so the drawn offers go into a new JiYuanProp, not the list's own.
+            nowbig = JiYuanBigList[RandomManager.getInstance().RandomRange(0, JiYuanBigList.Count)].Clone();
+            JiYuanProp prop = new JiYuanProp();
+            prop.isneedmoney = nowbig.propitem.isneedmoney;
+            prop.card = new List<BattelCard>();
+            prop.card.Add(GlobalDic.getInstance().GetBattelCardByCode(RandomManager.getInstance().GetBattelCard(0, randtype)));
+            prop.buff = new List<SceneBuff>();
+            prop.buff.Add(GlobalDic.getInstance().GetSceneBuffDicByCode(RandomManager.getInstance().GetScenebuff(0, randtype)));
+            prop.PropItem = new List<PropItemData>();
+            prop.PropItem.Add(GlobalDic.getInstance().PropItemDataDicByCode(RandomManager.getInstance().GetProp(0, randtype)));
+            nowbig.propitem = prop;
+
+            jiyuanimage.spriteName = nowbig.image;
+            jiyuanname.text = nowbig.modelname;
+            jiyuantalk.text = nowbig.talk;
+            jiyuanbtn.SetActive(false);
+            for (int i = 0; i < jiangshanglist.Count; i++)
+            {
+                jiangshanglist[i].gameObject.SetActive(true);
+            }
+            //依次是卡牌、宝物、道具，收费时按商店的价格
+            jiangshanglist[0].Init(prop.card[0], null, null, prop.isneedmoney ? prop.card[0].CardMoney : 0, 1);
+            jiangshanglist[1].Init(null, prop.buff[0], null, prop.isneedmoney ? prop.buff[0].Money : 0, 2);
+            jiangshanglist[2].Init(null, null, prop.PropItem[0], prop.isneedmoney ? prop.PropItem[0].PropMoney : 0, 3);
+        }
+        else
+        {
+            nowsmall = JiYuanSmallList[RandomManager.getInstance().RandomRange(0, JiYuanSmallList.Count)].Clone();
+            if (nowsmall.type == 1)
+            {
+                nowsmall.yuanshi = GlobalDic.getInstance().YuanShiDicByName("普通时空石");
+                CityEventPanel.getInstance().GetYuanShiRandom(nowsmall.yuanshi, "putong");
+            }
+            if (nowsmall.type == 2)
+            {
+                nowsmall.buff = GlobalDic.getInstance().GetSceneBuffDicByCode(RandomManager.getInstance().GetScenebuff(0, randtype));
+            }
+            if (nowsmall.type == 3)
+            {
+                nowsmall.card = GlobalDic.getInstance().GetBattelCardByCode(RandomManager.getInstance().GetBattelCard(0, randtype));
+            }
+            if (nowsmall.type == 4)
+            {
+                nowsmall.PropItem = GlobalDic.getInstance().PropItemDataDicByCode(RandomManager.getInstance().GetProp(0, randtype));
+            }
+            if (nowsmall.returntype == 2)
+            {
+                nowsmall.monstercode = RandomManager.getInstance().GetMonsterIn(1).ID.ToString();
+            }
+
+            jiyuanimage.spriteName = nowsmall.image;
+            jiyuanname.text = nowsmall.modelname;
+            jiyuantalk.text = nowsmall.activetalk;
+            for (int i = 0; i < jiangshanglist.Count; i++)
+            {
+                jiangshanglist[i].gameObject.SetActive(false);
+            }
+            jiyuanbtn.SetActive(true);
+            btn1label.text = nowsmall.btn1;
+            btn2label.text = nowsmall.btn2;
+        }
     }
 
+    /// <summary>
+    /// 大机缘的奖励已领取：显示结束语，奖励行隐藏
+    /// </summary>
     public void FinishBack_Big()
     {
+        jiyuantalk.text = nowbig.overtalk;
+        for (int i = 0; i < jiangshanglist.Count; i++)
+        {
+            jiangshanglist[i].gameObject.SetActive(false);
+        }
+    }
+
+    /// <summary>
+    /// 小机缘按钮1：付出needmoney金币，获得物品；金币不足时机缘不变
+    /// </summary>
+    public void Btn1_Small()
+    {
+        if (!HeadPanelManager.getInstance().IsCanBuy(nowsmall.needmoney))
+        {
+            return;
+        }
+        jiyuanbtn.SetActive(false);
+        jiyuantalk.text = nowsmall.returntalk1;
+        if (nowsmall.yuanshi != null)
+        {
+            GetPropPanel.getInstance().ShowPanel(nowsmall.yuanshi);
+        }
+        if (nowsmall.buff != null)
+        {
+            HeadPanelManager.getInstance().AddSceneBuff(nowsmall.buff);
+        }
+        if (nowsmall.card != null)
+        {
+            CardManager.getInstance().AddShouPai(nowsmall.card.CardID, 1, nowsmall.card.NowLimit);
+        }
+        if (nowsmall.PropItem != null)
+        {
+            PropPanelManager.getInstance().AddPropItem(nowsmall.PropItem);
+        }
+    }
+
+    /// <summary>
+    /// 小机缘按钮2：returntype 1 只回话，2 回话后与怪物战斗
+    /// </summary>
+    public void Btn2_Small()
+    {
+        jiyuanbtn.SetActive(false);
+        if (nowsmall.returntype == 1)
+        {
+            jiyuantalk.text = nowsmall.returntalk2_1;
+        }
+        if (nowsmall.returntype == 2)
+        {
+            jiyuantalk.text = nowsmall.returntalk2_2;
+            StartCoroutine(JiYuanBattle());
+        }
+    }
+
+    private IEnumerator JiYuanBattle()
+    {
+        // The reply stays up a moment before the fight takes over the screen.
+        yield return new WaitForSeconds(1f);
+        JiYuanPanel.SetActive(false);
+        ItemInformation infr = new ItemInformation();
+        infr.ItemType = ItemType.Monster;
+        infr.BattelModelID = int.Parse(nowsmall.monstercode);
+        StartCoroutine(SceenChangeManager.getInstance().ChangeScene_ToBattle(infr));
     }
 
     public void gongfapanelShow(string quality)
@@ -69,11 +242,15 @@ public class MainEventPanel : MonoBehaviour
     {
     }
 
+    public GameObject XiaoTiShiPanel;   //小提示面板
+
     public void Show_XiaoTiShi()
     {
+        XiaoTiShiPanel.SetActive(true);
     }
 
     public void Hide_XiaoTiShi()
     {
+        XiaoTiShiPanel.SetActive(false);
     }
 }
