@@ -109,5 +109,11 @@ public static class GameScene
         CreatMonster creat = Scene<CreatMonster>();
         creat.ChooseMonster = JsonIO.MonsterInformationDic(((TextAsset)Resources.Load("Config/MonsterAIConfig")).text).Values.Select(m => Child<Monster>(creat, m.MonsterCode)).ToList();
         creat.ChooseMonster.ForEach(m => m.gameObject.SetActive(false));
+        // issue 10: the big encounter's three offer rows inside the encounter panel; the hint button
+        MainEventPanel main = Scene<MainEventPanel>();
+        main.JiYuanPanel = new GameObject("JiYuanPanel");
+        main.JiYuanPanel.transform.SetParent(main.transform);
+        main.jiangshanglist = Rows<JiYuan_JiangShangItem>(main.JiYuanPanel.transform, "jiangshang", 3);
+        Child<XiaoTiShi>(main, "XiaoTiShi");
     }
 }
