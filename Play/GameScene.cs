@@ -81,6 +81,8 @@ public static class GameScene
         tile.AddComponent<Item>();
         tile.AddComponent<BoxCollider>();
         Scene<ItemManager>().reference = tile;
+        // issue 7 [Battle]: the hero model carries its collider, so the tiles it walks over see it arrive
+        hero.GetComponent<Hero>().collider = hero.AddComponent<CapsuleCollider>();
     }
 
     /// <summary>The inspector values the code depends on: list sizes and fixed indexes.</summary>
@@ -102,5 +104,7 @@ public static class GameScene
         props.daoju1.index = 1;
         props.daoju2.index = 2;
         props.daoju3.index = 3;
+        // issue 7 [Battle]: the sound a played card makes
+        Scene<AudioManager>().Card_Clip = new AudioClip();
     }
 }
