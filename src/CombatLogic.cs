@@ -404,7 +404,7 @@ public class CombatLogic : MonoBehaviour
         }
         // Damage techniques start the attack coroutine here. GoTolRound_xuanze never reaches its
         // own attack branch for them, because oldmiji is already non-null by then.
-        if (HandCard.QuanFa.Zhuti == "DanShang" || HandCard.QuanFa.Zhuti == "DanShang_QuanNeng")
+        if (HandCard.QuanFa.Zhuti == "DanShang" || HandCard.QuanFa.Zhuti == "DanShang_QuanNeng" || HandCard.QuanFa.Zhuti == "QunShang" || HandCard.QuanFa.Zhuti == "QunShang_QuanNeng")
         {
             GoTolRound_heromove(BattelManager.getInstance().GetLastMonster());
         }
@@ -644,14 +644,14 @@ public class CombatLogic : MonoBehaviour
 
     /// <summary>
     /// Works out damage and queues it. DamageList holds the value of each hit, and DamageNubList
-    /// holds the hit count for this card. For "DanShang_QuanNeng" the hit count is the energy card
-    /// count, plus one when upgraded.
+    /// holds the hit count for this card. For "DanShang_QuanNeng" and "QunShang_QuanNeng" the hit
+    /// count is the energy card count, plus one when upgraded.
     /// </summary>
     private void CalculateDamageByCard(Monster target,int grade_0, int grade_1)
     {
         bool _is = false;
         int _energy = 0;
-        if (HandCard.QuanFa != null && HandCard.QuanFa.Zhuti == "DanShang_QuanNeng")
+        if (HandCard.QuanFa != null && (HandCard.QuanFa.Zhuti == "DanShang_QuanNeng" || HandCard.QuanFa.Zhuti == "QunShang_QuanNeng"))
         {
             _energy = CardManager.getInstance().GetAllEnergyCard();
             if (HandCard.NowLimit == 1)

@@ -5,26 +5,29 @@ using Xunit;
 
 public class BattleTests
 {
-    /// <summary>A new run on a seeded map; the commands run on the map (e.g. a deck), then the hero
-    /// walks to the first monster tile beside a route reachable from the start.</summary>
-    private static Monster ToBattle(params string[] onMap)
+    /// <summary>A new run on a seeded map, with the given deck ("id" + "x" + copies), then a walk to
+    /// the first monster tile beside a route reachable from the start.</summary>
+    private static Monster ToBattle(string deck = null)
     {
         Scene.Build();
         Scene.Run("MenuManager.GameStart", "ChooseHeroPanel.SureBtn", "RandomManager.InitSeet 7", "XinShouPanel.Chuangdangjianghu");
-        Scene.Run(onMap);
+        if (deck != null)
+        {
+            Scene.Run("CardManager.InitHaveALLCard");
+            Scene.Run(deck.Split(' ').Select(c => "CardManager.AddShouPai " + c.Replace('x', ' ')).ToArray());
+        }
         MoveManager move = MoveManager.getInstance();
         Queue<Item> open = new Queue<Item>(new[] { move.GetObjs(1, 1) });
         HashSet<Item> seen = new HashSet<Item>(open);
-        while (open.Count > 0)
+        while (true)
         {
             Item at = open.Dequeue();
-            foreach (int[] d in new[] { new[] { 1, 0 }, new[] { -1, 0 }, new[] { 0, 1 }, new[] { 0, -1 } })
+            for (int d = 0; d < 4; d++)
             {
-                Item next = move.GetObjs(at.Informtion.x + d[0], at.Informtion.y + d[1]);
+                Item next = move.GetObjs(at.Informtion.x + (d - 1) % 2, at.Informtion.y + (d - 2) % 2);
                 if (next.Informtion.ItemType == ItemType.Monster)
                 {
-                    List<Item> tiles = Engine.ActiveComponents(typeof(Item)).Cast<Item>().ToList();
-                    Scene.Run("Item#" + tiles.IndexOf(next) + ".OnMouseDown");
+                    Scene.Run("Item#" + Engine.ActiveComponents(typeof(Item)).ToList().IndexOf(next) + ".OnMouseDown");
                     return Scene.Get<Monster>();
                 }
                 if ((next.Informtion.ItemType == ItemType.Route || next.Informtion.ItemType == ItemType.Building) && seen.Add(next))
@@ -33,17 +36,6 @@ public class BattleTests
                 }
             }
         }
-        return null;
-    }
-
-    private static string Deck(string cards)
-    {
-        return "CardManager.InitHaveALLCard\n" + string.Join("\n", cards.Split(' ').Select(c => "CardManager.AddShouPai " + c.Replace('x', ' ')));
-    }
-
-    private static Monster ToBattleWith(string cards)
-    {
-        return ToBattle(Deck(cards).Split('\n'));
     }
 
     private static List<CardItem> Hand()
@@ -58,7 +50,8 @@ public class BattleTests
 
     private static Hero Hero => BattelManager.getInstance().GetHero();
     private static CardManager Cards => CardManager.getInstance();
-    private static string Warning => PanelManager.getInstance().text.text;
+    private static PanelManager Panel => PanelManager.getInstance();
+    private static SkillManager Skills => SkillManager.getInstance();
 
     [Fact]
     public void BattleStartsWithMonsterHandEnergyAndIntent()
@@ -72,13 +65,13 @@ public class BattleTests
         Assert.Equal(5, Hand().Count);
         Assert.All(Hand(), c => Assert.Equal(c.GetInformation().CardName, c.name.text));
         Assert.Equal("Liliang", Hero.GetBuffList().Single().GetItem().BuffCode);
-        Assert.Equal(monster.GetAttackValue(), PanelManager.getInstance().MonsterIntention.nub.text);
+        Assert.Equal(monster.GetAttackValue(), Panel.MonsterIntention.nub.text);
     }
 
     [Fact]
     public void PlayedCardsCostEnergyHitDefendAndDebuff()
     {
-        Monster monster = ToBattleWith("1x3 2x1 3x1");
+        Monster monster = ToBattle("1x3 2x1 3x1");
         int hp = monster.GetHP();
         Scene.Run(Play("攻击"));
         Assert.Equal(hp - 7, monster.GetHP());
@@ -91,7 +84,7 @@ public class BattleTests
         Assert.Equal("AddHarm_Defender", monster.GetBuffList().Single().GetItem().BuffCode);
         Assert.Equal(0, Cards.GetNowEnergy());
         Scene.Run(Play("攻击"));
-        Assert.Equal("能量不足", Warning);
+        Assert.Equal("能量不足", Panel.text.text);
         Assert.Equal(2, Hand().Count);
     }
 
@@ -118,7 +111,7 @@ public class BattleTests
     {
         Monster monster = ToBattle();
         Scene.Run("Monster.ReduceHP_zhenshi " + (monster.GetHP() - 1), Play("攻击"));
-        Assert.Equal("胜利", PanelManager.getInstance().ocertext.text);
+        Assert.Equal("胜利", Panel.ocertext.text);
         Assert.True(RewardPanel.getInstance().RewardItemList[0].gameObject.activeInHierarchy);
     }
 
@@ -127,7 +120,7 @@ public class BattleTests
     {
         ToBattle();
         Scene.Run("Hero.ReduceHP_zhenshi " + Hero.GetHP(), "BattelManager.GoTolRound_guaiwu");
-        Assert.Equal("游戏失败", PanelManager.getInstance().ocertext.text);
+        Assert.Equal("游戏失败", Panel.ocertext.text);
         Assert.True(SceenChangeManager.getInstance().IsInMainScene());
         Assert.True(MenuManager.GetInstance().MenuPanel.activeInHierarchy);
     }
@@ -135,7 +128,7 @@ public class BattleTests
     [Fact]
     public void ViewsShowDeckPileCardBuffsKeywordsAndIntent()
     {
-        Monster monster = ToBattleWith("3x5 9x5");
+        Monster monster = ToBattle("3x5 9x5");
         Scene.Run("CardManager.Show_AllCardPanel");
         Assert.Equal(10, Cards.AllCardPanel_Grid.transform.childCount);
         Scene.Run("CardManager.Hide_AllCardPanel", "CardManager.Show_BattelCardPanel");
@@ -143,21 +136,21 @@ public class BattleTests
         Scene.Run("SmallCardItem#0.IntroduceCard");
         Assert.Equal(Scene.Get<SmallCardItem>(0).name.text, Cards.ShowCardItem.name.text);
         Scene.Run("CardManager.HideIntroduceCardPanel", "CardManager.Hide_BattelCardPanel", "Hero.OnMouseDown");
-        Assert.Equal("真气", PanelManager.getInstance().KeyWordsItemlist[0].head.text);
+        Assert.Equal("真气", Panel.KeyWordsItemlist[0].head.text);
         Scene.Run("Hero.OnMouseUp");
-        Assert.False(PanelManager.getInstance().buffgrid.activeSelf);
+        Assert.False(Panel.buffgrid.activeSelf);
         Scene.Run("CardItem#0.OnPress true", "wait 0.6");
         Assert.Equal(Hand()[0].GetInformation().Keyword, CardKeyPanel.getInstance().Items[0].head.text);
         Scene.Run("MonsterIntention.OnPress true");
-        Assert.Equal("敌人将造成" + monster.GetAttackValue() + "点伤害", PanelManager.getInstance().MonsterIntentionPanel.content.text);
+        Assert.Equal("敌人将造成" + monster.GetAttackValue() + "点伤害", Panel.MonsterIntentionPanel.content.text);
     }
 
     [Fact]
     public void SkillsOpenCombosAndFreeACardThenCoolDown()
     {
-        Monster monster = ToBattleWith("101x1 3x1 1x3");
+        Monster monster = ToBattle("101x1 3x1 1x3");
         Scene.Run("SkillBtn.Skill_Btn1");
-        Assert.Equal("触发", SkillManager.getInstance().attack.text);
+        Assert.Equal("触发", Skills.attack.text);
         Scene.Run("SkillManager.AttackSkill", Play("厚土拳·起手"));
         Assert.Equal(3, Hero.GetArmor());
         Scene.Run("SkillBtn#1.Skill_Btn2", "SkillManager.AttackSkill");
@@ -166,11 +159,94 @@ public class BattleTests
         Assert.Equal(3, Cards.GetNowEnergy());
         Assert.All(Hand(), c => Assert.Equal("1", c.energy.text));
         Scene.Run("SkillBtn#1.Skill_Btn2");
-        Assert.Equal("冷却", SkillManager.getInstance().attack.text);
+        Assert.Equal("冷却", Skills.attack.text);
         Scene.Run("Monster.ReduceHP_zhenshi " + (monster.GetHP() - 1), Play("攻击"));
-        Assert.Equal(0.75f, SkillManager.getInstance().btn1.mask.fillAmount);
-        Assert.Equal(0.5f, SkillManager.getInstance().btn2.mask.fillAmount);
-        GameProgress saved = SkillManager.getInstance().GetCD(new GameProgress());
-        Assert.Equal(2, saved.Skill_1_CD);
+        Assert.Equal(0.75f, Skills.btn1.mask.fillAmount);
+        Assert.Equal(0.5f, Skills.btn2.mask.fillAmount);
+        Assert.Equal(2, Skills.GetCD(new GameProgress()).Skill_1_CD);
+    }
+
+    [Fact]
+    public void TechniqueAreaCardsHitAndXCostHitsOncePerEnergy()
+    {
+        Monster monster = ToBattle("105x1 308x1 1x3");
+        int hp = monster.GetHP();
+        Scene.Run(Play("厚土拳·地裂"));
+        Assert.Equal(hp - 7, monster.GetHP());
+        Scene.Run(Play("天雷掌·雷霆"));
+        Assert.Equal(hp - 7 - 2 * 6, monster.GetHP());
+        Assert.Equal(1, Cards.GetNowEnergy());
+    }
+
+    [Fact]
+    public void TechniqueComboAddsItsBonusUntilAnotherCardBreaksIt()
+    {
+        Monster monster = ToBattle("101x2 102x1 1x2");
+        int hp = monster.GetHP();
+        Scene.Run(Play("厚土拳·起手"));
+        Assert.Equal(0, Hero.GetArmor());
+        Assert.Equal(hp - 6, monster.GetHP());
+        Scene.Run(Play("厚土拳·固本"));
+        Assert.Equal(6 + 2 * 3, Hero.GetArmor());
+        Scene.Run(Play("攻击"), Play("厚土拳·起手"));
+        Assert.Equal(12, Hero.GetArmor());
+    }
+
+    [Fact]
+    public void DamageFollowsBuffsAndArmourTakesHitsFirst()
+    {
+        Monster monster = ToBattle();
+        BattelManager battel = BattelManager.getInstance();
+        CombatLogic logic = CombatLogic.getInstance();
+        Assert.Equal(11, battel.ComputationalHarmValue(Hero, monster, 10, true, false));
+        logic.AddBuff_1(new[] { "AddHarm_Defender", "1" }, monster);
+        Assert.Equal(17, battel.ComputationalHarmValue(Hero, monster, 10, true, false));
+        logic.AddBuff_1(new[] { "ReduceHarm_Attacker", "1" }, Hero);
+        logic.AddBuff_1(new[] { "ShenSheng", "1" }, Hero);
+        Assert.Equal(24, battel.ComputationalHarmValue(Hero, monster, 10));
+        Assert.Null(Hero.GetBuff("ShenSheng"));
+        logic.AddBuff_1(new[] { "QiangJian", "2" }, Hero);
+        Scene.Run("Hero.AddArmor 3", "Monster.ChangeAttack 2", "Monster.MonsterAttack", "wait 2");
+        Assert.Equal(0, Hero.GetArmor());
+        Assert.Equal(70 - (6 * 2 - 5), Hero.GetHP());
+    }
+
+    [Fact]
+    public void XiaoHaoCardLeavesTheBattleDeck()
+    {
+        ToBattle("306x1 1x4");
+        Scene.Run(Play("踏仙图录"));
+        Assert.NotNull(Hero.GetBuff("TaXu"));
+        Scene.Run("BattelManager.GoTolRound_guaiwu");
+        Assert.Equal(70, Hero.GetHP());
+        Assert.Equal(4, Hand().Count);
+        Assert.All(Hand(), c => Assert.Equal("攻击", c.name.text));
+    }
+
+    [Fact]
+    public void DrawingStopsAtTenCards()
+    {
+        ToBattle();
+        Scene.Run("CardManager.DrawCard true 8");
+        Assert.Equal(10, Hand().Count);
+        Assert.Equal("手牌最多为10张", Panel.text.text);
+        Scene.Run("CardManager.DrawCard true 1");
+        Assert.Equal(10, Hand().Count);
+    }
+
+    [Fact]
+    public void SkillCooldownEndsAfterItsBattlesAndComesBackFromASave()
+    {
+        ToBattle();
+        Scene.Run("SkillBtn.Skill_Btn1", "SkillManager.AttackSkill");
+        Scene.Run(Enumerable.Repeat("SkillManager.InitSkillNumber true", 3).ToArray());
+        Assert.Equal(0.25f, Skills.btn1.mask.fillAmount);
+        Scene.Run("SkillManager.InitSkillNumber true", "SkillBtn.Skill_Btn1");
+        Assert.Equal(0f, Skills.btn1.mask.fillAmount);
+        Assert.Equal("触发", Skills.attack.text);
+        Skills.InitSkill(new GameProgress { Skill_1_CD = 3 });
+        Scene.Run("SkillBtn.Skill_Btn1");
+        Assert.Equal(0.5f, Skills.btn1.mask.fillAmount);
+        Assert.Equal("冷却", Skills.attack.text);
     }
 }
