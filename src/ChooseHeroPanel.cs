@@ -189,6 +189,7 @@ public class ChooseHeroPanel : MonoBehaviour
 		int heroId = MainSceneManager.getInstance().GetHeroId();
 		if (heroId == 1)
 		{
+			this.MaxDifficulty_Hero1 = PlayerPrefs.GetInt("MaxDifficulty_Hero1");
 			if (this.MaxDifficulty_Hero1 < this.Difficulty)
 			{
 				this.MaxDifficulty_Hero1 = this.Difficulty;
@@ -197,6 +198,7 @@ public class ChooseHeroPanel : MonoBehaviour
 		}
 		if (heroId == 2)
 		{
+			this.MaxDifficulty_Hero2 = PlayerPrefs.GetInt("MaxDifficulty_Hero2");
 			if (this.MaxDifficulty_Hero2 < this.Difficulty)
 			{
 				this.MaxDifficulty_Hero2 = this.Difficulty;
@@ -205,6 +207,7 @@ public class ChooseHeroPanel : MonoBehaviour
 		}
 		if (heroId == 3)
 		{
+			this.MaxDifficulty_Hero3 = PlayerPrefs.GetInt("MaxDifficulty_Hero3");
 			if (this.MaxDifficulty_Hero3 < this.Difficulty)
 			{
 				this.MaxDifficulty_Hero3 = this.Difficulty;
