@@ -115,5 +115,7 @@ public static class GameScene
         main.JiYuanPanel.transform.SetParent(main.transform);
         main.jiangshanglist = Rows<JiYuan_JiangShangItem>(main.JiYuanPanel.transform, "jiangshang", 3);
         Child<XiaoTiShi>(main, "XiaoTiShi");
+        // issue 8: the sound a played card makes (the card that wins the battle), as [Battle] has it
+        Scene<AudioManager>().Card_Clip = new AudioClip();
     }
 }

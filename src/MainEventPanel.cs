@@ -49,8 +49,28 @@ public class MainEventPanel : MonoBehaviour
         MoveManager.getInstance().ToMove();
     }
 
+    /// <summary>
+    /// 隐去地图上的普通怪物（宝物仙人眷顾）：怪物格子如同走过一样，模型消失，变回道路
+    /// </summary>
     public void HideGuaiwu()
     {
+        List<ItemInformation> list;
+        try
+        {
+            list = MoveManager.getInstance().GetSaveList();
+        }
+        catch (Exception)
+        {
+            // 读档时宝物先于地图载入，此时还没有地图
+            return;
+        }
+        for (int i = 0; i < list.Count; i++)
+        {
+            if (list[i].ItemType == ItemType.Monster)
+            {
+                StartCoroutine(ItemManager.getInstance().ItemGoToRount(MoveManager.getInstance().GetObjs(list[i].x, list[i].y)));
+            }
+        }
     }
 
     public UISprite jiyuanimage;
