@@ -162,21 +162,14 @@ public static class Commands
         StringBuilder sb = new StringBuilder();
         sb.AppendLine(target.GetType().Name + " on " + target.name + (target.gameObject.activeInHierarchy ? "" : " (hidden)"));
         HashSet<Component> shown = new HashSet<Component>();
-        for (Type t = target.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+        foreach (FieldInfo f in Engine.SerializedFields(target.GetType(), typeof(MonoBehaviour)))
         {
-            foreach (FieldInfo f in t.GetFields(Engine.All | BindingFlags.DeclaredOnly))
+            object value = f.GetValue(target);
+            if (value is Component c)
             {
-                if (f.IsStatic || !f.IsPublic && !f.IsDefined(typeof(SerializeField), false))
-                {
-                    continue;
-                }
-                object value = f.GetValue(target);
-                if (value is Component c)
-                {
-                    shown.Add(c);
-                }
-                sb.AppendLine("  " + f.Name + ": " + Format(value));
+                shown.Add(c);
             }
+            sb.AppendLine("  " + f.Name + ": " + Format(value));
         }
         Widgets(target.transform, "", shown, sb);
         return sb.ToString().TrimEnd();

@@ -234,10 +234,11 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Inspector fields: public or [SerializeField], not static, not [NonSerialized].</summary>
-        internal static IEnumerable<FieldInfo> SerializedFields(Type type)
+        /// <summary>Inspector fields: public or [SerializeField], not static, not [NonSerialized],
+        /// declared below the base type stop.</summary>
+        public static IEnumerable<FieldInfo> SerializedFields(Type type, Type stop)
         {
-            for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(object); t = t.BaseType)
+            for (Type t = type; t != null && t != stop && t != typeof(object); t = t.BaseType)
             {
                 foreach (FieldInfo f in t.GetFields(All | BindingFlags.DeclaredOnly))
                 {
@@ -261,7 +262,7 @@ namespace UnityEngine
             fillDepth++;
             try
             {
-                foreach (FieldInfo f in SerializedFields(mb.GetType()))
+                foreach (FieldInfo f in SerializedFields(mb.GetType(), typeof(MonoBehaviour)))
                 {
                     Type ft = f.FieldType;
                     object value = f.GetValue(mb);
@@ -309,7 +310,7 @@ namespace UnityEngine
             GameObject root = CopyTree(source, null, map, copied);
             foreach (Component original in copied)
             {
-                foreach (FieldInfo f in CopiedFields(original.GetType()))
+                foreach (FieldInfo f in Engine.SerializedFields(original.GetType(), typeof(Component)))
                 {
                     object value;
                     if (TryConvert(f.GetValue(original), f.FieldType, map, out value))
@@ -326,7 +327,6 @@ namespace UnityEngine
         {
             GameObject copy = new GameObject(parent == null ? source.name + "(Clone)" : source.name);
             copy.tag = source.tag;
-            copy.layer = source.layer;
             copy.active = source.active;
             copy.transform.SetParent(parent);
             copy.transform.localPosition = source.transform.localPosition;
@@ -353,20 +353,6 @@ namespace UnityEngine
                 }
             }
             return copy;
-        }
-
-        private static IEnumerable<FieldInfo> CopiedFields(Type type)
-        {
-            for (Type t = type; t != null && t != typeof(Component) && t != typeof(object); t = t.BaseType)
-            {
-                foreach (FieldInfo f in t.GetFields(Engine.All | BindingFlags.DeclaredOnly))
-                {
-                    if (!f.IsInitOnly && !f.IsNotSerialized && (f.IsPublic || f.IsDefined(typeof(SerializeField), false)))
-                    {
-                        yield return f;
-                    }
-                }
-            }
         }
 
         /// <summary>Copies what Unity serializes: plain values, object references (remapped),

@@ -126,9 +126,6 @@ namespace UnityEngine
         private Transform ownTransform;
 
         public string tag = "Untagged";
-        public int layer;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name) : this(name, true) { }
 
@@ -305,11 +302,6 @@ namespace UnityEngine
             co.Step();
             return co;
         }
-
-        public void StopAllCoroutines()
-        {
-            Engine.coroutines.RemoveAll(co => co.owner == this);
-        }
     }
 
     public sealed class Coroutine
@@ -410,12 +402,6 @@ namespace UnityEngine
             get { return Quaternion.Euler(localEulerAngles.x, localEulerAngles.y, localEulerAngles.z); }
             set { localEulerAngles = value.eulerAngles; }
         }
-
-        public Quaternion localRotation
-        {
-            get { return rotation; }
-            set { rotation = value; }
-        }
     }
 
     public class Collider : Component
@@ -485,18 +471,11 @@ namespace UnityEngine
     /// <summary>No audio device: a source only remembers what it was asked to do.</summary>
     public class AudioSource : Behaviour
     {
-        public AudioClip clip;
         public bool isPlaying;
-        public bool loop;
-        public float volume = 1f;
-
-        public void Play() { isPlaying = true; }
 
         public void Pause() { isPlaying = false; }
 
         public void UnPause() { isPlaying = true; }
-
-        public void Stop() { isPlaying = false; }
 
         public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
     }
@@ -538,12 +517,6 @@ namespace UnityEngine
 
         public bool isPlaying { get { return playing != null; } }
 
-        public bool Play(string clip)
-        {
-            playing = clip;
-            return true;
-        }
-
         public void CrossFade(string clip, float fadeLength = 0.3f)
         {
             playing = clip;
@@ -558,13 +531,11 @@ namespace UnityEngine
     public class TextAsset : Object
     {
         public string text;
-        public byte[] bytes;
     }
 
     public class ResourceRequest
     {
         public Object asset;
-        public bool isDone = true;
     }
 
     public static class Resources
@@ -642,7 +613,7 @@ namespace UnityEngine
                 return null;
             }
             byte[] bytes = File.ReadAllBytes(found);
-            return new TextAsset { name = file, bytes = bytes, text = System.Text.Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF') };
+            return new TextAsset { name = file, text = System.Text.Encoding.UTF8.GetString(bytes).TrimStart('\uFEFF') };
         }
     }
 
@@ -762,11 +733,6 @@ namespace UnityEngine
         {
             return Math.Abs(value);
         }
-
-        public static float Abs(float value)
-        {
-            return Math.Abs(value);
-        }
     }
 
     public struct Vector3
@@ -779,10 +745,6 @@ namespace UnityEngine
             this.y = y;
             this.z = z;
         }
-
-        public Vector3(float x, float y) : this(x, y, 0f) { }
-
-        public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 
         public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 

@@ -109,15 +109,13 @@ public class iTween : MonoBehaviour
         }
     }
 
-    /// <summary>Along the path at a share of its length; every point of the path is passed
-    /// exactly, one frame each at least.</summary>
+    /// <summary>Along the path at a share of its segments.</summary>
     private static Vector3 PointAt(Move m, float share)
     {
         int segments = m.points.Length - 1;
         float along = share * segments;
         int i = Math.Min((int)along, segments - 1);
-        Vector3 p = Vector3.Lerp(m.points[i], m.points[i + 1], along - i);
-        return p;
+        return Vector3.Lerp(m.points[i], m.points[i + 1], along - i);
     }
 
     private static void Trigger(Move m)
