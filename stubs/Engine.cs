@@ -198,7 +198,22 @@ namespace UnityEngine
             }
         }
 
+        private static readonly Dictionary<(Type, string, int), MethodInfo> methods = new Dictionary<(Type, string, int), MethodInfo>();
+
+        /// <summary>The message's method by name, looked up once a type (LateUpdate is asked for
+        /// every frame).</summary>
         internal static MethodInfo FindMethod(Type type, string name, int argumentCount)
+        {
+            MethodInfo found;
+            if (!methods.TryGetValue((type, name, argumentCount), out found))
+            {
+                found = LookUp(type, name, argumentCount);
+                methods[(type, name, argumentCount)] = found;
+            }
+            return found;
+        }
+
+        private static MethodInfo LookUp(Type type, string name, int argumentCount)
         {
             for (Type t = type; t != null && t != typeof(object); t = t.BaseType)
             {
