@@ -31,7 +31,7 @@ public static class Commands
             switch (words[0])
             {
                 case "wait":
-                    float end = Time.time + float.Parse(words[1], CultureInfo.InvariantCulture);
+                    float end = Time.time + Float(words[1]);
                     while (Time.time < end - 1e-4f)
                     {
                         Engine.Frame(1f / 30f);
