@@ -81,7 +81,7 @@ public static class GameScene
         tile.AddComponent<Item>();
         tile.AddComponent<BoxCollider>();
         Scene<ItemManager>().reference = tile;
-        // issue 6: the hero model's own collider (Hero.collider), which meets the tiles' triggers
+        // The hero model's own collider (Hero.collider), which meets the tiles' triggers
         hero.GetComponent<Hero>().collider = hero.AddComponent<CapsuleCollider>();
     }
 
@@ -104,18 +104,19 @@ public static class GameScene
         props.daoju1.index = 1;
         props.daoju2.index = 2;
         props.daoju3.index = 3;
-        // issue 4: AudioManager.Awake restores the sound settings through PanelManager, so it wakes after it; the monster browser's models, hidden until shown
+        // AudioManager.Awake restores the sound settings through PanelManager, so it wakes after it
         Scene<AudioManager>().transform.SetParent(Scene<AudioManager>().transform.parent);
+        // The monster browser's models, hidden until shown
         CreatMonster creat = Scene<CreatMonster>();
         creat.ChooseMonster = JsonIO.MonsterInformationDic(((TextAsset)Resources.Load("Config/MonsterAIConfig")).text).Values.Select(m => Child<Monster>(creat, m.MonsterCode)).ToList();
         creat.ChooseMonster.ForEach(m => m.gameObject.SetActive(false));
-        // issue 10: the big encounter's three offer rows inside the encounter panel; the hint button
+        // The big encounter's three offer rows inside the encounter panel; the hint button
         MainEventPanel main = Scene<MainEventPanel>();
         main.JiYuanPanel = new GameObject("JiYuanPanel");
         main.JiYuanPanel.transform.SetParent(main.transform);
         main.jiangshanglist = Rows<JiYuan_JiangShangItem>(main.JiYuanPanel.transform, "jiangshang", 3);
         Child<XiaoTiShi>(main, "XiaoTiShi");
-        // issue 7 [Battle]: the sound a played card makes
+        // The sound a played card makes
         Scene<AudioManager>().Card_Clip = new AudioClip();
     }
 }

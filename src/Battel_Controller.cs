@@ -26,11 +26,11 @@ public enum BattelBuff_Enum{
     AddEnergy,
     AddCard
 }
+public class Orning { }
+
 /// <summary>
 /// 战斗回合
 /// </summary>
-public class Orning { }
-
 public enum BattelRound
 {
     NotBattel,

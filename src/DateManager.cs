@@ -85,10 +85,10 @@ public class DateManager : MonoBehaviour
             return null;
         }
         string json = sr.ReadToEnd();
-        SaveType GameData = JsonMapper.ToObject<SaveType>(json);
 
         sr.Close();
         sr.Dispose();
+        SaveType GameData = JsonMapper.ToObject<SaveType>(json);
         return GameData;
     }
     private void DeleteFile(string path, string name)

@@ -318,9 +318,8 @@ public class MoveManager : MonoBehaviour {
 
 	//递归方法得到从start到end的父节点
 	private void GetParentItem(Item now, Item startNode, List<Item> path){
-		// This recursion stops only when it reaches the start node; it relies on the parent chain
-		// leading back to the hero's tile.
-		if (now.item.m_Parent != startNode) {  //子节点方法
+		// Stops at the start node; a search that ends on the start itself follows no parent links.
+		if (now != startNode && now.item.m_Parent != startNode) {  //子节点方法
 			path.Add(now.item.m_Parent);  //每添加一个子节点，添加该节点的父节点
 			GetParentItem(now.item.m_Parent, startNode, path);  //继续添加子节点
 		}

@@ -1,7 +1,7 @@
 // The iTween stand-in: MoveTo (to a position or along a path, by time or speed) and RotateTo, ended
 // after their time on the simulated clock; onstart and oncomplete are sent by name, as Unity's
-// SendMessage does. It also stands in for the physics trigger: a mover that reaches the position
-// of an object with a Collider gives that object OnTriggerEnter.
+// SendMessage does. It also stands in for the physics trigger: a mover whose own or a child's
+// enabled Collider (at its center) reaches an object with a Collider gives that object OnTriggerEnter.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -120,8 +120,12 @@ public class iTween : MonoBehaviour
 
     private static void Trigger(Move m)
     {
-        Vector3 here = m.target.transform.position;
-        Collider own = (Collider)m.target.Find(typeof(Collider));
+        Collider own = EnabledCollider(m.target.transform);
+        if (own == null)
+        {
+            return;
+        }
+        Vector3 here = own.transform.position + (own is CapsuleCollider capsule ? capsule.center : new Vector3());
         foreach (Component c in Engine.ActiveComponents(typeof(Collider)).ToArray())
         {
             GameObject other = c.gameObject;
@@ -140,6 +144,17 @@ public class iTween : MonoBehaviour
                 m.touching.Remove(other);
             }
         }
+    }
+
+    /// <summary>The enabled Collider on the object or, failing that, on one of its active children.</summary>
+    private static Collider EnabledCollider(Transform t)
+    {
+        Collider own = (Collider)t.gameObject.Find(typeof(Collider));
+        if (own != null && own.enabled)
+        {
+            return own;
+        }
+        return t.children.Where(c => c.gameObject.activeInHierarchy).Select(EnabledCollider).FirstOrDefault(c => c != null);
     }
 
     private static void Send(Move m, string name)

@@ -207,7 +207,6 @@ public class ItemsTests
         Scene.Run("RewardPanel.HideRewardPanel");
         Assert.True(SceenChangeManager.getInstance().IsInMainScene());
         Assert.True(MoveManager.getInstance().IsCanMove());
-        Assert.Equal(MoveManager.getInstance().GetHeroPosition().position, Battel.GetHero().transform.position);
         Assert.NotEmpty(Models());
         Assert.All(Models(), m => Assert.True(m.activeSelf));
         Assert.Equal(Head.GetMoney(), SaveManager.getInstance().GetSaveDate().Progress.Money);

@@ -124,4 +124,32 @@ public class MapTests
         Click(next);
         Assert.Equal((next.Informtion.x, next.Informtion.y), Hero(move));
     }
+
+    [Fact]
+    public void FightWonAfterAnEndedTurnLeavesTheHeroOnTheMonsterTileToWalkOn()
+    {
+        MoveManager move = ToMap();
+        Item monster = Tile(t => Is(t, ItemType.Monster));
+        Item route = RouteBeside(monster);
+        Click(route);
+        Click(monster);
+        Scene.Run("BattelManager.GoTolRound_guaiwu", "Monster.ReduceHP_zhenshi " + (Scene.Get<Monster>().GetHP() - 1));
+        Scene.Run("drag CardItem#" + Engine.ActiveComponents(typeof(CardItem)).Cast<CardItem>().ToList().FindIndex(c => c.name.text == "攻击") + " 0 200");
+        Scene.Run("RewardPanel.HideRewardPanel");
+        Assert.Equal((monster.Informtion.x, monster.Informtion.y), Hero(move));
+        Click(route);
+        Assert.Equal((route.Informtion.x, route.Informtion.y), Hero(move));
+    }
+
+    [Fact]
+    public void ClickOnTheHerosOwnTileLeavesHimThere()
+    {
+        MoveManager move = ToMap();
+        foreach (Item tile in new[] { move.GetObjs(1, 2), move.GetObjs(1, 3), move.GetObjs(1, 2), move.GetObjs(1, 1), move.GetObjs(1, 1) })
+        {
+            Click(tile);
+        }
+        Assert.Equal((1, 1), Hero(move));
+        Assert.True(move.IsCanMove());
+    }
 }
