@@ -131,6 +131,7 @@ public class MapTests
         MoveManager move = ToMap();
         Item monster = Tile(t => Is(t, ItemType.Monster));
         Item route = RouteBeside(monster);
+        Scene.Run("RandomManager.InitSeet 7");
         Click(route);
         Click(monster);
         Scene.Run("BattelManager.GoTolRound_guaiwu", "Monster.ReduceHP_zhenshi " + (Scene.Get<Monster>().GetHP() - 1));
