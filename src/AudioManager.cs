@@ -87,10 +87,9 @@ public class AudioManager : MonoBehaviour {
 	//播放攻击音效
 	public void Show_Bug_Clip()
 	{
-		// The clip length is passed as the volume scale argument of PlayOneShot.
 		if(texiao)
 		{
-			_TxSource.PlayOneShot(Bug_Clip,Bug_Clip.length);	
+			_TxSource.PlayOneShot(Bug_Clip);	
 		}
 	}
 	
@@ -99,7 +98,7 @@ public class AudioManager : MonoBehaviour {
 	{
 		if(texiao)
 		{
-			_TxSource.PlayOneShot(Card_Clip,Card_Clip.length);		
+			_TxSource.PlayOneShot(Card_Clip);		
 		}
 	}
 }

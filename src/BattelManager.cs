@@ -580,12 +580,12 @@ public class BattelManager : MonoBehaviour {
 	{
         // Starts the next player turn only while the monster lives, the hero has HP and a battle
         // is running. The second block catches a hero already at 0 HP whose death was not yet
-        // handled.
+        // handled (still alive, so no GoDie has started).
         if (!CombatLogic.getInstance().MonsterIsDead() && BattelManager.getInstance().GetHero().GetHP()>0 && NowRound != BattelRound.NotBattel)
         {
 			StartCoroutine(RoundStart_ALL(0.01f,false));
         }
-        if (!IsEndBattle && BattelManager.getInstance().GetHero().GetHP() <= 0)
+        if (!IsEndBattle && BattelManager.getInstance().GetHero().GetHP() <= 0 && BattelManager.getInstance().GetHero().IsLive())
         {
             Debug.Log("死亡异常");
             StartCoroutine(BattelManager.getInstance().GetHero().GoDie());

@@ -464,7 +464,7 @@ public class Battel_Controller : MonoBehaviour {
     {
 
         float b = beishu;
-        float speed = 3f;
+        float speed = this.speed;
         // Exact float equality seldom holds. The loop really ends on the overshoot checks, so if
         // the direction points away from index it never ends.
         while (b != index)
@@ -516,7 +516,7 @@ public class Battel_Controller : MonoBehaviour {
     }
 
     public IEnumerator Blood_Change(float index) {
-        float speed = 2f;
+        float speed = this.speed;
         float b = beishu;
         while (b != index) {
             float num=Time.deltaTime*speed;
@@ -530,9 +530,9 @@ public class Battel_Controller : MonoBehaviour {
             }
             Progress.value = b;
             
-            // The switch changes the local speed only after the first step. It starts at 2, so
-            // later steps run at 5 per second. For example, a change from 1.0 to 0.5 takes about
-            // 0.1 seconds after the first frame.
+            // The switch changes the local speed only after the first step. It starts at the
+            // caller's 2 (3 when fast), so later steps run at 5 (10) per second. For example, a
+            // change from 1.0 to 0.5 takes about 0.1 seconds after the first frame.
             switch (speed) { 
                 case 1:
                     speed = 5;

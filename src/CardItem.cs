@@ -75,8 +75,8 @@ public class CardItem : UIDragDropItem{
 
 	/// <summary>
 	/// Highlights cards related to the hand card. Its CardCode must end in one digit: "abc2" gives
-	/// name "abc" and i 2, so a card containing "abc" and "3" turns green and other "abc" cards
-	/// white. A non-digit last character makes int.Parse throw.
+	/// name "abc" and i 2, so a card containing "abc" and ending in "3" turns green and other "abc"
+	/// cards white. A non-digit last character makes int.Parse throw.
 	/// </summary>
 	public void MiJieffect()
 	{
@@ -92,7 +92,7 @@ public class CardItem : UIDragDropItem{
 			int i=int.Parse(card.CardCode.Substring(card.CardCode.Length-1,1));
 			if(information.CardCode.Contains(name))
 			{
-				if(information.CardCode.Contains((i+1).ToString()))
+				if(information.CardCode.EndsWith((i+1).ToString()))
 				{
 					ShowShanShuo(false);
 				}else{

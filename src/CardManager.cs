@@ -253,8 +253,8 @@ public class CardManager : MonoBehaviour
     #region
     /// <summary>
     /// Combo marking: a card code is a prefix plus one final digit step. A card whose code holds
-    /// the held card's prefix and the next digit gets ShowShanShuo(false); other cards with QuanFa
-    /// get ShowShanShuo(true).
+    /// the held card's prefix and ends in the next digit gets ShowShanShuo(false); other cards
+    /// with QuanFa get ShowShanShuo(true).
     /// </summary>
     public void CardShowShanshuo()
     {
@@ -274,7 +274,7 @@ public class CardManager : MonoBehaviour
         {
             if (CardItemList[i].GetInformation().CardCode.Contains(idStr))
             {
-                if (CardItemList[i].GetInformation().CardCode.Contains((nubHanzi + 1).ToString()) && idStr != string.Empty)
+                if (CardItemList[i].GetInformation().CardCode.EndsWith((nubHanzi + 1).ToString()) && idStr != string.Empty)
                 {
                     CardItemList[i].ShowShanShuo(false);
                     continue;

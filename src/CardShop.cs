@@ -160,8 +160,8 @@ public class CardShop : MonoBehaviour
 
     /// <summary>
     /// Builds tooltip keywords from the comma-separated Keyword. A word can match both a battle
-    /// buff and a word key, which adds two entries. When nothing matches, Head and Text keep their
-    /// values from the previous card.
+    /// buff and a word key, which adds two entries. When nothing matches, Head and Text are null
+    /// and no tooltip shows.
     /// </summary>
     public void ShowTiShi()
     {
@@ -196,6 +196,11 @@ public class CardShop : MonoBehaviour
         {
             Head = lisk.ToArray();
             Text = lisv.ToArray();
+        }
+        else
+        {
+            Head = null;
+            Text = null;
         }
         CardKeyPanel.getInstance().ShowPanel(Head, Text, transform.localPosition + new Vector3(312.9f, 250f, 0));
     }

@@ -150,6 +150,7 @@ public class CityEventPanel : MonoBehaviour
     //完成初始化武馆
     public void InitWuGuan()
     {
+        shengji = 30;
         if (ChooseHeroPanel.getInstance().IsActive(3))
         {
             shengji = 0;

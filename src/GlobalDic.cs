@@ -60,7 +60,7 @@ public class GlobalDic : MonoBehaviour
         {
             if (BattelBuffDic.ContainsKey(NameToDic[name]))
             {
-                return BattelBuffDic[NameToDic[name]];
+                return BattelBuffDic[NameToDic[name]].Clone();
             }
         }
 

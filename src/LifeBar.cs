@@ -44,8 +44,7 @@ public class LifeBar : MonoBehaviour {
 		{
 			nowhp = maxhp;
 		}
-		xuetiao.value = float.Parse(nowhp.ToString()) / float.Parse(maxhp.ToString());	
-		hpvalue.text =  nowhp.ToString() + "/" + maxhp.ToString();
+		Changehpvalue(nowhp);
 	}
 	
 	//特殊掉血

@@ -204,7 +204,7 @@ public class RandomManager : MonoBehaviour
     /// <summary>
     /// 获取事件BUFF
     /// </summary>
-    public int GetScenebuff(int type = 0, int randtype = 1)
+    public int GetScenebuff(int type = 0, int randtype = 1, int tries = 0)
     {
 
         int num = 0;
@@ -228,8 +228,7 @@ public class RandomManager : MonoBehaviour
             }
             if (value > Putong_List[randtype - 1] + Youxiu_List[randtype - 1] + Shishi_List[randtype - 1])
             {
-                // The legendary roll returns straight away and so skips the duplicate check below.
-                return RandomRange(300, 308);
+                num = RandomRange(300, 308);
             }
 
         }
@@ -253,8 +252,8 @@ public class RandomManager : MonoBehaviour
         bool flag = false;
 
         // A buff already owned or already on sale in the buff shop forces a reroll by recursion;
-        // if every buff in a tier is taken, this never ends. An unknown type gives 0, which is
-        // checked like any number.
+        // after 1000 rerolls (every buff in the tier taken) the last roll is kept, a duplicate. An
+        // unknown type gives 0, which is checked like any number.
         for (int i = 0; i < HeadPanelManager.getInstance().GetSceneBuffList().Count; i++)
         {
             if (HeadPanelManager.getInstance().GetSceneBuffList()[i].GetData().BuffNumber == num)
@@ -283,9 +282,9 @@ public class RandomManager : MonoBehaviour
 
         }
 
-        if (flag)
+        if (flag && tries < 1000)
         {
-            return GetScenebuff(type, randtype);
+            return GetScenebuff(type, randtype, tries + 1);
         }
         return num;
     }

@@ -82,9 +82,7 @@ public class SaveManager : MonoBehaviour
         save.herorotation = 0;
         try
         {
-            // Parsing the float's text fails for any fractional angle, and the rotation then stays
-            // 0.
-            save.herorotation = int.Parse(heroset.ToString());
+            save.herorotation = System.Convert.ToInt32(heroset);
         }
         catch (System.Exception)
         {

@@ -79,14 +79,14 @@ public class ShopCard : MonoBehaviour {
 	}
 	
 	/// <summary>
-	/// Checks the marker in Introduce but, when upgraded, also splits Introduce, so the upgraded
-	/// text is replaced whenever a marker exists.
+	/// Fills the marker of the text shown: UpgradeIntroduce for an upgraded card, else Introduce.
 	/// </summary>
 	public void ChangeXing(BattelCard card)
 	{
 		int index = card.Introduce.IndexOf("*");
 		if(card.NowLimit == 1)
 		{
+			index = card.UpgradeIntroduce.IndexOf("*");
 			xing.spriteName = "xing";
 			introduce.text = card.UpgradeIntroduce;
 			
@@ -102,7 +102,7 @@ public class ShopCard : MonoBehaviour {
 			{
 				// Only the text before the first and second '*' is kept, so a description must
 				// hold one marker.
-				string[] str = card.Introduce.Split('*');
+				string[] str = card.UpgradeIntroduce.Split('*');
 				introduce.text = str[0] + card.UpgradeValue.ToString() + str[1];
 			}
 		}

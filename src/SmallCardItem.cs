@@ -69,14 +69,14 @@ public class SmallCardItem : MonoBehaviour {
     }
 	
 	/// <summary>
-	/// The marker index comes from Introduce even for upgraded cards, so UpgradeIntroduce is kept
-	/// only when Introduce has no '*'.
+	/// Fills the marker of the text shown: UpgradeIntroduce for an upgraded card, else Introduce.
 	/// </summary>
 	public void ChangeXing(BattelCard card)
 	{	
 		int index = card.Introduce.IndexOf("*");
 		if(card.NowLimit == 1)
 		{
+			index = card.UpgradeIntroduce.IndexOf("*");
 			xing.spriteName = "xing";
 			introduce.text = card.UpgradeIntroduce;
 			
@@ -88,7 +88,7 @@ public class SmallCardItem : MonoBehaviour {
 			//替换数值
 			if(index > -1)
 			{
-				string[] str = card.Introduce.Split('*');
+				string[] str = card.UpgradeIntroduce.Split('*');
 				introduce.text = str[0] + card.UpgradeValue.ToString() + str[1];
 			}	
 		}

@@ -126,6 +126,28 @@ public class BattleTests
     }
 
     [Fact]
+    public void HeroKilledByTheMonstersAttackDiesOnce()
+    {
+        ToBattle();
+        Scene.Run("Hero.ReduceHP_zhenshi " + (Hero.GetHP() - 1));
+        System.IO.StringWriter log = new System.IO.StringWriter();
+        System.IO.TextWriter was = System.Console.Out;
+        System.Console.SetOut(log);
+        try { Scene.Run("BattelManager.GoTolRound_guaiwu"); } finally { System.Console.SetOut(was); }
+        Assert.Single(log.ToString().Split('\n'), line => line.Trim() == "游戏结束");
+        Assert.Equal("游戏失败", Panel.ocertext.text);
+    }
+
+    [Fact]
+    public void CutMaximumHpShowsOnTheHeadPanel()
+    {
+        ToBattle();
+        Scene.Run("Hero.Dafanzhou");
+        Assert.Equal(49, Hero.GetHP());
+        Assert.Equal(49, HeadPanelManager.getInstance().GetNowHP());
+    }
+
+    [Fact]
     public void ViewsShowDeckPileCardBuffsKeywordsAndIntent()
     {
         Monster monster = ToBattle("3x5 9x5");

@@ -62,6 +62,22 @@ public class CityTests
         Assert.True(slot.soldout.activeSelf && !slot.btn.activeSelf && !shop.introducepanel.activeSelf);
     }
 
+    // An upgraded card shows its upgraded text; a card without keywords shows no tooltip, not the
+    // last card's.
+    [Fact]
+    public void CardHallShowsEachCardsOwnTextAndKeywords()
+    {
+        InTown(1000);
+        Scene.Run("CityEventPanel.Event3Btn");
+        ShopCard upgraded = Scene.Get<ShopCard>(Index<ShopCard>(c => c.GetInformation().card.NowLimit == 1));
+        BattelCard card = upgraded.GetInformation().card;
+        Assert.Equal(card.UpgradeIntroduce.Replace("*", card.UpgradeValue.ToString()), upgraded.introduce.text);
+        int keyed = Index<ShopCard>(c => c.GetInformation().card.Keyword != "");
+        int plain = Index<ShopCard>(c => c.GetInformation().card.Keyword == "");
+        Scene.Run("ShopCard#" + keyed + ".SoldOut", "CardShop.ReturnBtn", "ShopCard#" + plain + ".SoldOut");
+        Assert.False(CardKeyPanel.getInstance().Grid.activeSelf);
+    }
+
     [Fact]
     public void CardHallUpgradesAndForgets()
     {
@@ -185,6 +201,15 @@ public class CityTests
         Scene.Run("BuffProShop.XiLiBtn", "BuffProShop.XiLiBtn");
         Assert.Equal(0, Gold);
         Assert.Equal("160", shop.XiLiMoneyLabel.text);
+    }
+
+    // Tier 3's ban on upgraded stock ends with its run: the next run in the same session has them.
+    [Fact]
+    public void UpgradedCardsComeBackInTheRunAfterAnAdvancedOne()
+    {
+        InTown(1000, 7);
+        Scene.Run("PanelManager.MainMenu", "MenuManager.GameAgain", "ChooseHeroPanel.SureBtn", "RandomManager.InitSeet 7", "XinShouPanel.Chuangdangjianghu");
+        Assert.Contains(CityEventPanel.getInstance().GetShopCardALLItem().ShopCardItemList, c => c.card.NowLimit == 1);
     }
 
     // Tiers 1-7: prices x1.25, no upgraded cards, heal 70%.

@@ -163,6 +163,20 @@ public class ItemsTests
         Assert.Equal(2, Engine.ActiveComponents(typeof(SceneBuffItem)).Count());
     }
 
+    // A legendary roll skips owned relics as the other tiers do; a tier all owned still draws.
+    [Fact]
+    public void RelicDrawsSkipOwnedRelicsAndEndWhenTheTierIsAllOwned()
+    {
+        NewRun();
+        List<int> owned = GlobalDic.getInstance().GetSceneBuffDic().Values.Where(b => b.BuffNumber >= 300 && b.Type == "").Select(b => b.BuffNumber).ToList();
+        foreach (int number in owned) Gain(GlobalDic.getInstance().GetSceneBuffDicByCode(number).BuffCode);
+        List<int> draws = Enumerable.Range(0, 50).Select(i => RandomManager.getInstance().GetScenebuff(0, 3)).ToList();
+        Assert.Contains(draws, n => n >= 300);
+        Assert.DoesNotContain(draws, n => owned.Contains(n));
+        for (int number = 1; number <= 9; number++) Gain(GlobalDic.getInstance().GetSceneBuffDicByCode(number).BuffCode);
+        Assert.InRange(RandomManager.getInstance().GetScenebuff(1), 1, 9);
+    }
+
     [Fact]
     public void RelicsActAtBattleStartPerCardAndWhenTheBattleIsWon()
     {
