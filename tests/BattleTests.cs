@@ -130,11 +130,7 @@ public class BattleTests
     {
         ToBattle();
         Scene.Run("Hero.ReduceHP_zhenshi " + (Hero.GetHP() - 1));
-        System.IO.StringWriter log = new System.IO.StringWriter();
-        System.IO.TextWriter was = System.Console.Out;
-        System.Console.SetOut(log);
-        try { Scene.Run("BattelManager.GoTolRound_guaiwu"); } finally { System.Console.SetOut(was); }
-        Assert.Single(log.ToString().Split('\n'), line => line.Trim() == "游戏结束");
+        Assert.Single(Scene.Printed("BattelManager.GoTolRound_guaiwu").Split('\n'), line => line.Trim() == "游戏结束");
         Assert.Equal("游戏失败", Panel.ocertext.text);
     }
 

@@ -142,11 +142,7 @@ public class CityTests
         Scene.Run("CityEventPanel.Event1Btn");
         Assert.True(city.Chengshufu.activeSelf);
         city.event5_label.text = "比武";
-        StringWriter log = new StringWriter();
-        TextWriter was = Console.Out;
-        Console.SetOut(log);
-        try { Scene.Run("CityEventPanel.Event5Btn"); } finally { Console.SetOut(was); }
-        Assert.Contains("事件：比武", log.ToString());
+        Assert.Contains("事件：比武", Scene.Printed("CityEventPanel.Event5Btn"));
     }
 
     // 名震江湖 (mingzhenjianghu) turns the discount on; every shop charges the price it shows.

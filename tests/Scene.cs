@@ -28,6 +28,16 @@ public static class Scene
         return all;
     }
 
+    /// <summary>Runs the command and returns what the game printed meanwhile.</summary>
+    public static string Printed(string line)
+    {
+        StringWriter log = new StringWriter();
+        TextWriter was = Console.Out;
+        Console.SetOut(log);
+        try { Run(line); } finally { Console.SetOut(was); }
+        return log.ToString();
+    }
+
     public static T Get<T>(int index = 0) where T : Component
     {
         return (T)Commands.Target(typeof(T).Name + "#" + index);
