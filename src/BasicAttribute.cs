@@ -40,15 +40,15 @@ public class BasicAttribute : MonoBehaviour {
     /// </summary>
     private bool IsHaveSame(string code)
     {
-        bool isSave = false;
+        bool found = false;
         for (int i = 0; i < BattelBuffItemList.Count; i++)
         {
             if (BattelBuffItemList[i].GetItem().BuffCode == code)
             {
-                isSave = true;
+                found = true;
             }
         }
-        return isSave;
+        return found;
     }
 
 
@@ -116,7 +116,7 @@ public class BasicAttribute : MonoBehaviour {
     public void AddBuffIcon(BattelBuff buff)
     {
 
-        GameObject go = GameObject.Instantiate(BuffManager.getInstance().GetBuffIcon()) as GameObject;
+        GameObject go = GameObject.Instantiate(BuffManager.getInstance().GetBuffIcon());
         go.transform.parent = BuffGrid.transform;
         // The icon is placed at the grid's world position and scale 1 after reparenting; the grid
         // reposition then lays it out.
@@ -414,7 +414,7 @@ public class BasicAttribute : MonoBehaviour {
             //实例化血条
             xuetiao = (GameObject.Instantiate(
                 Resources.Load("Prefabs/UI/LifeBar", typeof(GameObject)) as GameObject,
-                this.transform.position, this.transform.rotation) as GameObject).GetComponent<LifeBar>();
+                this.transform.position, this.transform.rotation)).GetComponent<LifeBar>();
             xuetiao.transform.parent = GameObject.FindGameObjectWithTag("LifeBarControl").transform;
             xiaozheng();
             xuetiao.Init(nowhp, maxhp, ishero);
@@ -620,15 +620,15 @@ public class BasicAttribute : MonoBehaviour {
         }
         return state.length;
     }
-    public string getAnimname(Anim_type Anim_type)
+    public string getAnimname(Anim_type animType)
     {
         if (modeltype == 0)
         {
-           return "action_" + getname() + "_" + Anim_type.ToString();
+           return "action_" + getname() + "_" + animType.ToString();
         }
         else
         {
-           return GetAnimName(Anim_type);
+           return GetAnimName(animType);
         }
 
     }
@@ -638,42 +638,42 @@ public class BasicAttribute : MonoBehaviour {
    public string getname()
     {
         string name = gameObject.name;
-        string[] knights = name.Split('_');
+        string[] nameParts = name.Split('_');
         // The GameObject name must contain "_". The text between the first "_" and any "(" is
         // used, so "Hero_abc(Clone)" gives "abc".
-        string[] knight1 = knights[1].Split('(');
-        return knight1[0];
+        string[] suffixParts = nameParts[1].Split('(');
+        return suffixParts[0];
 
     }
 
     /// <summary>
     /// 播放动画
     /// </summary>
-    /// <param name="Anim_type"></param>
+    /// <param name="animType"></param>
     /// <param name="isLoop"></param>
     /// <param name="speedRate"></param>
-   public void PlayAnim(Anim_type Anim_type,bool isLoop=false,float speedRate=1,float modelspeed=0)
+   public void PlayAnim(Anim_type animType,bool isLoop=false,float speedRate=1,float modelspeed=0)
     {
         if (modeltype == 0)
         {
-            AnimationState state = m_anim[getAnimname(Anim_type)];
+            AnimationState state = m_anim[getAnimname(animType)];
             state.wrapMode = isLoop ? WrapMode.Loop : WrapMode.Once;
             // modelspeed scales the speed on top of speedRate. 0.5 gives 1.5 times speedRate.
             state.speed = speedRate*(1+ modelspeed);
-            m_anim.CrossFade(getAnimname(Anim_type), 0.1f);
+            m_anim.CrossFade(getAnimname(animType), 0.1f);
         }
         else
         {
-            PlayAnim1(Anim_type, isLoop, speedRate, modelspeed);
+            PlayAnim1(animType, isLoop, speedRate, modelspeed);
         }
         
     }
 
-    public void PlayAnim1(Anim_type Anim_type, bool isLoop = false, float speedRate = 1, float modelspeed = 0)
+    public void PlayAnim1(Anim_type animType, bool isLoop = false, float speedRate = 1, float modelspeed = 0)
     {
-        AnimationState state = m_anim[GetAnimName(Anim_type)];
+        AnimationState state = m_anim[GetAnimName(animType)];
         state.wrapMode = isLoop ? WrapMode.Loop : WrapMode.Once;
-        if (Anim_type == global::Anim_type.nattack)
+        if (animType == Anim_type.nattack)
         {
             // The "_nan" attack clip always plays at twice speedRate and ignores modelspeed.
             state.speed = speedRate * 2;
@@ -683,29 +683,29 @@ public class BasicAttribute : MonoBehaviour {
             state.speed = speedRate * (1 + modelspeed);
         }
         
-        m_anim.CrossFade(GetAnimName(Anim_type), 0.1f);
+        m_anim.CrossFade(GetAnimName(animType), 0.1f);
     }
 
-    private string GetAnimName(Anim_type Anim_type)
+    private string GetAnimName(Anim_type animType)
     {
-        switch (Anim_type)
+        switch (animType)
         {
-            case global::Anim_type.daiji:
+            case Anim_type.daiji:
                 //待机
                 return "Idle_nan";
-            case global::Anim_type.paobu:
+            case Anim_type.paobu:
                 //移动
                 return "Run_nan";
-            case global::Anim_type.nattack:
+            case Anim_type.nattack:
                 //普通攻击
                 return "Act3_nan";
-            case global::Anim_type.siwang:
+            case Anim_type.siwang:
                 //死亡
                 return "Die_nan";
-            case global::Anim_type.shouji:
+            case Anim_type.shouji:
                 //受击
                 return "GetHit_nan";
-            case global::Anim_type.passive:
+            case Anim_type.passive:
                 //很藏
                 return "Act2_nan";
             default:

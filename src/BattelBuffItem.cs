@@ -20,7 +20,6 @@ public class BattelBuffItem : MonoBehaviour
 		this.scale.PlayForward();
 		yield return new WaitForSeconds(this.scale.duration);
 		this.scale.PlayReverse();
-		yield break;
 	}
 
 	public void Init(BattelBuff buff)
@@ -36,7 +35,7 @@ public class BattelBuffItem : MonoBehaviour
 		{
 			this.value.text = this.item.time.ToString();
 		}
-		base.StartCoroutine(this.PlayAnimation());
+		StartCoroutine(this.PlayAnimation());
 		// Sprite names containing "_" are drawn at 35 px, and others at 40 px.
 		if (this.iamge.spriteName.Contains("_"))
 		{
@@ -65,7 +64,7 @@ public class BattelBuffItem : MonoBehaviour
 	/// </summary>
 	public bool ChangeValue(int va)
 	{
-		base.StartCoroutine(this.PlayAnimation());
+		StartCoroutine(this.PlayAnimation());
 		bool result = false;
 		if (this.item.AllBatell)
 		{

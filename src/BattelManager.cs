@@ -261,11 +261,10 @@ public class BattelManager : MonoBehaviour {
     public void HeroReduceBlood(int nub, BasicAttribute attacker)
     {
         int pos = GetFreeEffect();
-        int value = nub;
-        getInstance().GetHero().ReduceHP(value);
+        getInstance().GetHero().ReduceHP(nub);
         reduceblood[pos].Init(getInstance().GetHero().GetXueTiaoLocation());
 
-		StartCoroutine(reduceblood[pos].Play(-value));
+		StartCoroutine(reduceblood[pos].Play(-nub));
         if (getInstance().GetHero().GetHP() <= 0)
         {
             if (getInstance().GetHero().IsLive())
@@ -456,8 +455,8 @@ public class BattelManager : MonoBehaviour {
             {
                 // This monster type reflects a quarter of the damage onto the hero, rounded by
                 // GetInt. For example, xue 10 gives 2.5, rounded by GetInt.
-                int diplaysyen_p1 = ToolClass.getInstance().GetInt(xue / 4.0f);
-                getInstance().HeroReduceBlood(diplaysyen_p1, arm);
+                int reflected = ToolClass.getInstance().GetInt(xue / 4.0f);
+                getInstance().HeroReduceBlood(reflected, arm);
             }
             arm.ReduceHP(xue);
             if (arm.GetHP() <= 0)
@@ -690,40 +689,40 @@ public class BattelManager : MonoBehaviour {
 	/// </summary>
 	public float ComputationalDefender(BasicAttribute Defender,float value,bool AttackerIsHero)
 	{
-		float num1 = 1.0f;	
+		float takenRate = 1.0f;	
 		
-		BattelBuffItem numdebuff1 = Defender.GetBuff("ReduceHarm_Defender");
-		if(numdebuff1 != null)
+		BattelBuffItem reduceHarm = Defender.GetBuff("ReduceHarm_Defender");
+		if(reduceHarm != null)
 		{
 			// Upgrade values apply only when the item is level 1 and the hero is attacking. In
 			// every other case the ordinary value is used.
-			if (numdebuff1.GetItem().NowLevel == 1&&AttackerIsHero)
+			if (reduceHarm.GetItem().NowLevel == 1&&AttackerIsHero)
             {
-                num1 *= (1.0f - numdebuff1.GetItem().UpgradeValue/100f);
+                takenRate *= (1.0f - reduceHarm.GetItem().UpgradeValue/100f);
             }
             else {
-                num1 *= (1.0f - numdebuff1.GetItem().OrdinaryValue/100f);
+                takenRate *= (1.0f - reduceHarm.GetItem().OrdinaryValue/100f);
             }
 		}
 		
 
-		BattelBuffItem numdebuff2 = Defender.GetBuff("AddHarm_Defender");
-		if(numdebuff2 != null)
+		BattelBuffItem addHarm = Defender.GetBuff("AddHarm_Defender");
+		if(addHarm != null)
 		{
-            if (numdebuff2.GetItem().NowLevel == 1&&AttackerIsHero)
+            if (addHarm.GetItem().NowLevel == 1&&AttackerIsHero)
             {
-                num1 *= (numdebuff2.GetItem().UpgradeValue/100f + 1.0f);
+                takenRate *= (addHarm.GetItem().UpgradeValue/100f + 1.0f);
             }else {
-                num1 *= (numdebuff2.GetItem().OrdinaryValue/100f + 1.0f);
+                takenRate *= (addHarm.GetItem().OrdinaryValue/100f + 1.0f);
             }
 		}
 		
 		BattelBuffItem TaXu = Defender.GetBuff("TaXu");
 		if(TaXu != null)
 		{
-			num1 = 0;
+			takenRate = 0;
 		}
-		return (value * (1 - num1));
+		return (value * (1 - takenRate));
 	}
 	/// <summary>
 	/// Flat Liliang is added first, then the percentage modifiers multiply. For example, value 6
@@ -731,43 +730,43 @@ public class BattelManager : MonoBehaviour {
 	/// </summary>
 	public float ComputationalAttacker(BasicAttribute Attacker,int value,bool AttackerIsHero)
 	{
-		int num1 = 0;
-		BattelBuffItem numbuff1 = Attacker.GetBuff("Liliang");
-		if(numbuff1 != null)
+		int liliangBonus = 0;
+		BattelBuffItem liliang = Attacker.GetBuff("Liliang");
+		if(liliang != null)
 		{
-			if (numbuff1.GetItem().NowLevel == 1&&AttackerIsHero)
+			if (liliang.GetItem().NowLevel == 1&&AttackerIsHero)
             {
-                num1 += numbuff1.GetItem().value * 2;
+                liliangBonus += liliang.GetItem().value * 2;
             }else {
-                num1 += numbuff1.GetItem().value;
+                liliangBonus += liliang.GetItem().value;
             }
 		}
 		
-		float num2 = 1.0f;
-		BattelBuffItem numbuff2 = Attacker.GetBuff("AddHarm_Attacker");
-		if(numbuff2 != null)
+		float harmRate = 1.0f;
+		BattelBuffItem addHarm = Attacker.GetBuff("AddHarm_Attacker");
+		if(addHarm != null)
 		{
-			if (numbuff2.GetItem().NowLevel == 1&&AttackerIsHero)
+			if (addHarm.GetItem().NowLevel == 1&&AttackerIsHero)
             {
-                num2 *= (numbuff2.GetItem().UpgradeValue /100f + 1.0f);
+                harmRate *= (addHarm.GetItem().UpgradeValue /100f + 1.0f);
             }else {
-                num2 *= (numbuff2.GetItem().OrdinaryValue /100f + 1.0f);
+                harmRate *= (addHarm.GetItem().OrdinaryValue /100f + 1.0f);
             }
 		}
 		
-		BattelBuffItem numbuff3 = Attacker.GetBuff("ReduceHarm_Attacker");
-		if(numbuff3 != null)
+		BattelBuffItem reduceHarm = Attacker.GetBuff("ReduceHarm_Attacker");
+		if(reduceHarm != null)
 		{
-			if (numbuff3.GetItem().NowLevel == 1&&AttackerIsHero)
+			if (reduceHarm.GetItem().NowLevel == 1&&AttackerIsHero)
             {
-                num2 *= (1.0f - numbuff3.GetItem().UpgradeValue /100f);
+                harmRate *= (1.0f - reduceHarm.GetItem().UpgradeValue /100f);
             }
             else {
-                num2 *= (1.0f - numbuff3.GetItem().OrdinaryValue / 100f );
+                harmRate *= (1.0f - reduceHarm.GetItem().OrdinaryValue / 100f );
             }
 			
 		}
 		
-		return (value + num1) * num2;
+		return (value + liliangBonus) * harmRate;
 	}
 }

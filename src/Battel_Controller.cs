@@ -427,7 +427,7 @@ public class Battel_Controller : MonoBehaviour {
     /// <summary>
     /// 播放血量
     /// </summary>
-    public void Change_blood(float num,float value,bool speed) {
+    public void Change_blood(float target,float value,bool speed) {
         beishu = value;
         if (speed)
         {
@@ -438,9 +438,9 @@ public class Battel_Controller : MonoBehaviour {
             this.speed = 2;
             right = false;
         }
-        StartCoroutine(Blood_Change(num));
+        StartCoroutine(Blood_Change(target));
     }
-    public void Change_Bar(float num, float value, bool speed)
+    public void Change_Bar(float target, float value, bool speed)
     {
         beishu = value;
         if (speed)
@@ -453,53 +453,53 @@ public class Battel_Controller : MonoBehaviour {
             this.speed = 2;
             right = false;
         }
-        StartCoroutine(Bar_Change(num));
+        StartCoroutine(Bar_Change(target));
     }
 
     /// <summary>
-    /// Moves the bar toward index one frame at a time and snaps to index once it passes. Note the
+    /// Moves the bar toward target one frame at a time and snaps to target once it passes. Note the
     /// direction is the reverse of Blood_Change: right here means decreasing.
     /// </summary>
-    public IEnumerator Bar_Change(float index)
+    public IEnumerator Bar_Change(float target)
     {
 
-        float b = beishu;
+        float current = beishu;
         float speed = this.speed;
         // Exact float equality seldom holds. The loop really ends on the overshoot checks, so if
-        // the direction points away from index it never ends.
-        while (b != index)
+        // the direction points away from target it never ends.
+        while (current != target)
         {
-            float num = Time.deltaTime * speed;
+            float step = Time.deltaTime * speed;
             if (right)
             {
-                b -= num;
+                current -= step;
 
             }
             else
             {
-                b += num;
+                current += step;
             }
-            Progress.value = b;
+            Progress.value = current;
 
-            BarProgress.value = b;
+            BarProgress.value = current;
 
             if (right)
             {
-                if (b < index)
+                if (current < target)
                 {
-                    BarProgress.value = index;
-                    Progress.value = index;
-                    b = index;
+                    BarProgress.value = target;
+                    Progress.value = target;
+                    current = target;
                     break;
                 }
             }
             else
             {
-                if (b > index)
+                if (current > target)
                 {
-                    BarProgress.value = index;
-                    Progress.value = index;
-                    b = index;
+                    BarProgress.value = target;
+                    Progress.value = target;
+                    current = target;
 
                     break;
                 }
@@ -515,20 +515,20 @@ public class Battel_Controller : MonoBehaviour {
         yield return new WaitForSeconds(0);
     }
 
-    public IEnumerator Blood_Change(float index) {
+    public IEnumerator Blood_Change(float target) {
         float speed = this.speed;
-        float b = beishu;
-        while (b != index) {
-            float num=Time.deltaTime*speed;
+        float current = beishu;
+        while (current != target) {
+            float step=Time.deltaTime*speed;
             if (right)
             {
-                b +=num;
+                current +=step;
 
             }
             else {
-                b -= num;
+                current -= step;
             }
-            Progress.value = b;
+            Progress.value = current;
             
             // The switch changes the local speed only after the first step. It starts at the
             // caller's 2 (3 when fast), so later steps run at 5 (10) per second. For example, a
@@ -544,25 +544,25 @@ public class Battel_Controller : MonoBehaviour {
                     speed = 10;
                     break;
             }
-            BarProgress.value = b;
+            BarProgress.value = current;
             
             if (right)
             {
-                if (b > index)
+                if (current > target)
                 {
-                    BarProgress.value = index;
-                    Progress.value = index;
-                    b = index;
+                    BarProgress.value = target;
+                    Progress.value = target;
+                    current = target;
                 
                     break;
                 }
             }
             else {
-                if (b < index)
+                if (current < target)
                 {
-                    BarProgress.value = index;
-                    Progress.value = index;
-                    b = index;
+                    BarProgress.value = target;
+                    Progress.value = target;
+                    current = target;
                     
                     break;
                 }
@@ -571,14 +571,14 @@ public class Battel_Controller : MonoBehaviour {
             yield return new WaitForSeconds(0);
         }
         // Sets the final value exactly in case the loop ends without snapping.
-        if (b > index) {
-            BarProgress.value = index;
-            Progress.value = index;
+        if (current > target) {
+            BarProgress.value = target;
+            Progress.value = target;
         }
-        if (b < index)
+        if (current < target)
         {
-            BarProgress.value = index;
-            Progress.value = index;
+            BarProgress.value = target;
+            Progress.value = target;
         }
 
 

@@ -46,7 +46,7 @@ public class BloodEffect : MonoBehaviour {
 		}
 		Vector3 v3 = new Vector3(0,move,0);
 		yield return new WaitForSeconds(0.01f);
-		ToolClass.getInstance().CardMoveByTime(transform.gameObject,transform.localPosition + v3,time);
+		ToolClass.getInstance().CardMoveByTime(gameObject,transform.localPosition + v3,time);
 		yield return new WaitForSeconds(time);
 		iscanmove = true;
 		// Scaled to zero instead of deactivated, so the object can be replayed.

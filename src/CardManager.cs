@@ -353,8 +353,7 @@ public class CardManager : MonoBehaviour
     {
         if (item.NowLimit == 0)
         {
-            int temp = item.Energy;
-            if (temp > 1)
+            if (item.Energy > 1)
             {
                 item.Energy = 1;
                 item.UpgradeEnergy = 0;
@@ -362,8 +361,8 @@ public class CardManager : MonoBehaviour
         }
         else
         {
-            int temp = item.Energy - item.UpgradeEnergy;
-            if (temp > 1)
+            int baseCost = item.Energy - item.UpgradeEnergy;
+            if (baseCost > 1)
             {
                 if (item.UpgradeEnergy == 0)
                 {
@@ -612,18 +611,18 @@ public class CardManager : MonoBehaviour
             string str1 = string.Empty;
             if (item.GetInformation().NowLimit == 0)
             {
-                str1 = IsAddHurt(result, item.GetInformation().OrdinaryValue);
+                str1 = BuildHarmText(result, item.GetInformation().OrdinaryValue);
             }
             else
             {
-                str1 = IsAddHurt(result, item.GetInformation().UpgradeValue);
+                str1 = BuildHarmText(result, item.GetInformation().UpgradeValue);
             }
 
             item.introduce.text = str1;
         }
     }
     
-    string IsAddHurt(string[] sArray,int value)
+    string BuildHarmText(string[] sArray,int value)
     {
         int value1 = BattelManager.getInstance().ComputationalHarmValue(BattelManager.getInstance().GetHero(), BattelManager.getInstance().GetLastMonster(), value,true,false);
 
@@ -681,9 +680,8 @@ public class CardManager : MonoBehaviour
 
         AllCardPanel.SetActive(false);
 
-        int a = AllCardPanel_Grid.transform.childCount;
         // Destroys children from the end so GetChild indexes stay valid.
-        for (int i = a; i > 0; i--)
+        for (int i = AllCardPanel_Grid.transform.childCount; i > 0; i--)
         {
             Destroy(AllCardPanel_Grid.transform.GetChild(i - 1).gameObject);
         }
@@ -708,8 +706,7 @@ public class CardManager : MonoBehaviour
     {
         BattelCardPanel.SetActive(false);
 
-        int a =BattelCardPanel_Grid.transform.childCount;
-        for (int i =a; i > 0; i--)
+        for (int i = BattelCardPanel_Grid.transform.childCount; i > 0; i--)
         {
             Destroy(BattelCardPanel_Grid.transform.GetChild(i-1).gameObject);
         }
@@ -790,9 +787,9 @@ public class CardManager : MonoBehaviour
         }
         for (int i = 0; i < nub; i++)
         {
-            BattelCard temp = GlobalDic.getInstance().GetBattelCardByCode(id);
-            temp.NowLimit = nowlimt;
-            AddCard(temp);
+            BattelCard card = GlobalDic.getInstance().GetBattelCardByCode(id);
+            card.NowLimit = nowlimt;
+            AddCard(card);
         }
         AllCardlabel.text = HaveALLCard.Count.ToString();
         IsChange = true;
@@ -865,9 +862,9 @@ public class CardManager : MonoBehaviour
             isNeedXiaohui = 0;
         }
     }
-    public IEnumerator DestructionOfHandCards_1(float time,GameObject gb)
+    public IEnumerator DestructionOfHandCards_1(float index,GameObject gb)
     {
-        yield return new WaitForSeconds(time / 5f);
+        yield return new WaitForSeconds(index / 5f);
 
         ToolClass.getInstance().CardHide(gb, paths);
     }
@@ -919,28 +916,28 @@ public class CardManager : MonoBehaviour
     }
     public IEnumerator DrawCard(bool bycard=false,int value=0,bool juexianyin=false)
     {
-        int DrawCard = 0;
+        int drawCount = 0;
 
         if(!bycard)
         {
-            DrawCard = GetDrawCard() + value;
+            drawCount = GetDrawCard() + value;
         }
         else
         {
-            DrawCard = value;
+            drawCount = value;
         }
 
         // Hand is capped at 10: the request is cut to 10 minus cards already held, e.g. 7 held and
         // 5 requested gives 3, with a warning.
-        if (DrawCard + CardItemList.Count > 10)
+        if (drawCount + CardItemList.Count > 10)
         {
-            DrawCard = 10-CardItemList.Count;
+            drawCount = 10-CardItemList.Count;
             StartCoroutine(PanelManager.getInstance().ShowWarning("手牌最多为10张", 0, 0));
         }
         // Can go negative when more than 10 cards are already held; clamp so no draw loops run.
-        if (DrawCard<0)
+        if (drawCount<0)
         {
-            DrawCard = 0;
+            drawCount = 0;
         }
 
         List<BattelCard> RoundCard = new List<BattelCard>();
@@ -955,10 +952,10 @@ public class CardManager : MonoBehaviour
         {
             if (NowCard[i].Introduce.Contains("天赋"))
             {
-                DrawCard--;
-                if (DrawCard<0)
+                drawCount--;
+                if (drawCount<0)
                 {
-                    DrawCard = 0;
+                    drawCount = 0;
                 }
                 RoundCard.Add(NowCard[i]);
                 NowCard.Remove(NowCard[i]);
@@ -968,9 +965,9 @@ public class CardManager : MonoBehaviour
 
         // Strictly fewer wanted than left: draw at random without replacement. Equal or more: take
         // the whole pile and record the shortfall in lack for a refill.
-        if (DrawCard < NowCard.Count)
+        if (drawCount < NowCard.Count)
         {
-            for (int i = 0; i < DrawCard; i++)
+            for (int i = 0; i < drawCount; i++)
             {
                 int a = RandomManager.getInstance().RandomRange(0, NowCard.Count);
                 RoundCard.Add(NowCard[a]);
@@ -982,7 +979,7 @@ public class CardManager : MonoBehaviour
             isbupai = true;
             // Example: 5 to draw, 3 left gives lack 2; all 3 are taken now and 2 more after the
             // pile is rebuilt.
-            lack = DrawCard - NowCard.Count;
+            lack = drawCount - NowCard.Count;
             for (int i = 0; i < NowCard.Count; i++)
             {
                 RoundCard.Add(NowCard[i]);
@@ -1065,7 +1062,7 @@ public class CardManager : MonoBehaviour
     {
         for (int i = 0; i < RoundCard.Count; i++)
         {
-            GameObject gb = Instantiate(BattelPrefab) as GameObject;
+            GameObject gb = Instantiate(BattelPrefab);
             gb.transform.parent = BattelCardControl.transform;
             gb.transform.localScale = new Vector3(1f, 1f, 1f);
             gb.transform.localPosition = zero.transform.localPosition;
@@ -1089,14 +1086,12 @@ public class CardManager : MonoBehaviour
         Vector3 vecB = end1.localPosition - Movefix;
 
         int rote = 0;
-        bool j = false;
-        int k = 0;
+        bool isOdd = false;
         if (CardItemList.Count % 2 == 1)
         {
-            k = (CardItemList.Count + 1) / 2;
-            j = true;
+            isOdd = true;
         }
-        if (j)
+        if (isOdd)
         {
             rote = (CardItemList.Count - 1) / 2;
         }

@@ -209,31 +209,31 @@ public class CombatLogic : MonoBehaviour
     /// added as a lasting buff. Bad amounts become 0 through GetInt. Note that JianXue always hurts
     /// the hero, whatever model is passed.
     /// </summary>
-    private bool SpecialBuff(string[] buffname, BasicAttribute model)
+    private bool SpecialBuff(string[] buff, BasicAttribute model)
     {
-        if (buffname[0] == "ChouPai")
+        if (buff[0] == "ChouPai")
         {
-            StartCoroutine(CardManager.getInstance().DrawCard(true, GetInt(buffname[1])));
+            StartCoroutine(CardManager.getInstance().DrawCard(true, GetInt(buff[1])));
             return true;
         }
-        if (buffname[0] == "JiaNeng")
+        if (buff[0] == "JiaNeng")
         {
-            StartCoroutine(CardManager.getInstance().AddEnegy(GetInt(buffname[1])));
+            StartCoroutine(CardManager.getInstance().AddEnegy(GetInt(buff[1])));
             return true;
         }
-        if (buffname[0] == "JianXue")
+        if (buff[0] == "JianXue")
         {
-            BattelManager.getInstance().HeroReduceBlood_zhenshi(GetInt(buffname[1]));
+            BattelManager.getInstance().HeroReduceBlood_zhenshi(GetInt(buff[1]));
             return true;
         }
-        if (buffname[0] == "JiaXue")
+        if (buff[0] == "JiaXue")
         {
-            BattelManager.getInstance().AddBlood_One(model, GetInt(buffname[1]));
+            BattelManager.getInstance().AddBlood_One(model, GetInt(buff[1]));
             return true;
         }
-        if (buffname[0] == "HuJia")
+        if (buff[0] == "HuJia")
         {
-            model.AddArmor(GetInt(buffname[1]));
+            model.AddArmor(GetInt(buff[1]));
             return true;
         }
 
@@ -321,17 +321,17 @@ public class CombatLogic : MonoBehaviour
     /// </summary>
     private void AnalysisQuanFa(Hero hero,BattelCard HandCard)
     {
-        int _isadd = 0;
+        int _combo = 0;
         if (oldmiji != null)
         {
-            _isadd = CheckName(HandCard);
+            _combo = CheckName(HandCard);
         }
         // The open skill triggers the combo bonus even with no matching previous card. In that
-        // case _isadd is 0, so the bonus is never doubled.
-        if (skill_1 || _isadd != 0)
+        // case _combo is 0, so the bonus is never doubled.
+        if (skill_1 || _combo != 0)
         {
             IsTriggerMiji = true;
-            if (_isadd == 2)
+            if (_combo == 2)
             {
                 TriggerMiji_2 = true;
             }
@@ -367,19 +367,19 @@ public class CombatLogic : MonoBehaviour
             }
             else
             {
-                int _i = 1;
+                int _multiplier = 1;
                 if (TriggerMiji_2)
                 {
-                    _i = _i * 2;
+                    _multiplier = _multiplier * 2;
                 }
                 if (HandCard.NowLimit == 0)
                 {
-                    string[] _buff = { HandCard.QuanFa.QuanFaType, (HandCard.QuanFa.QuanFaOrdinaryValue * _i).ToString() };
+                    string[] _buff = { HandCard.QuanFa.QuanFaType, (HandCard.QuanFa.QuanFaOrdinaryValue * _multiplier).ToString() };
                     AddBuff_1(_buff, hero);
                 }
                 else
                 {
-                    string[] _buff = { HandCard.QuanFa.QuanFaType, (HandCard.QuanFa.QuanFaUpgradeValue * _i).ToString() };
+                    string[] _buff = { HandCard.QuanFa.QuanFaType, (HandCard.QuanFa.QuanFaUpgradeValue * _multiplier).ToString() };
                     AddBuff_1(_buff, hero);
                 }
             }
@@ -782,7 +782,7 @@ public class CombatLogic : MonoBehaviour
     /// Relic hooks: each of these two debuffs also adds the other one to the target with the same
     /// amount.
     /// </summary>
-    private void Type(string type, Monster target, int value)
+    private void AddPairedDebuff(string type, Monster target, int value)
     {
         if (leishenfan && type == "AddHarm_Defender")
         {
@@ -829,7 +829,7 @@ public class CombatLogic : MonoBehaviour
                 }
                 BattelBuff _buff = GlobalDic.getInstance().GetBattelBuffByCode(_debuff[0], true);
                 target.AddBattelBuff(_buff, _addvalue);
-                Type(_types[0], target, _addvalue);
+                AddPairedDebuff(_types[0], target, _addvalue);
                 CardManager.getInstance().ChangeALLAttackCard();
                 PanelManager.getInstance().ShowIcon();
             }

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Collections.Generic;
-using System.Runtime.CompilerServices;
 using UnityEngine;
 
 /// <summary>
@@ -96,30 +95,30 @@ public class Monster : BasicAttribute
     /// <summary>
     /// Values outside 1-4 leave the previous attack fields unchanged.
     /// </summary>
-    public void ChangeAttack(int round)
+    public void ChangeAttack(int attackSlot)
     {
-        if (round == 1)
+        if (attackSlot == 1)
         {
             AttackName = information.AttackName_1;
             AttackType = information.AttackType_1;
             AttackValue = information.AttackValue_1;
             AttackIntroduce = information.AttackIntroduce_1;
         }
-        if (round == 2)
+        if (attackSlot == 2)
         {
             AttackName = information.AttackName_2;
             AttackType = information.AttackType_2;
             AttackValue = information.AttackValue_2;
             AttackIntroduce = information.AttackIntroduce_2;
         }
-        if (round == 3)
+        if (attackSlot == 3)
         {
             AttackName = information.AttackName_3;
             AttackType = information.AttackType_3;
             AttackValue = information.AttackValue_3;
             AttackIntroduce = information.AttackIntroduce_3;
         }
-        if (round == 4)
+        if (attackSlot == 4)
         {
             AttackName = information.AttackName_4;
             AttackType = information.AttackType_4;

@@ -8,7 +8,7 @@ public class MonsterIntention : MonoBehaviour {
 	
 	public TweenScale scale;
 	
-	string type = string.Empty;
+	string introduce = string.Empty;
 	
 	string head = string.Empty;
 	
@@ -36,7 +36,7 @@ public class MonsterIntention : MonoBehaviour {
 		{
 			// Attack values are parsed as integers; a non-numeric value throws.
 			int damage = BattelManager.getInstance().ChangeAttackIntroduce(mons,int.Parse(mons.GetAttackValue()));
-			type = "敌人将造成" + damage + "点伤害";
+			introduce = "敌人将造成" + damage + "点伤害";
 			
 			nub.text = damage.ToString();
 			
@@ -49,7 +49,7 @@ public class MonsterIntention : MonoBehaviour {
 			// A heavy blow multiplies the attack value by AttackValue_1 before the damage
 			// adjustment.
 			int damage = BattelManager.getInstance().ChangeAttackIntroduce(mons,int.Parse(mons.GetAttackValue()) * int.Parse(mons.Getinformation().AttackValue_1));
-			type = "敌人将造成" + damage + "点伤害";
+			introduce = "敌人将造成" + damage + "点伤害";
 			
 			nub.text = damage.ToString();
 			
@@ -58,13 +58,13 @@ public class MonsterIntention : MonoBehaviour {
 		
 		if(str == "Buff")
 		{
-			type = mons.GetAttackIntroduce();
+			introduce = mons.GetAttackIntroduce();
 			iamge.spriteName = "fangshou";
 		}
 		
 		if(str == "DeBuff")
 		{
-			type = mons.GetAttackIntroduce();
+			introduce = mons.GetAttackIntroduce();
 			iamge.spriteName = "tiaozhanicon-2";
 		}
 		
@@ -72,7 +72,7 @@ public class MonsterIntention : MonoBehaviour {
 		{
 			// The adjusted damage is per hit, multiplied by six, e.g. 5 per hit shows as 30.
 			int damage = BattelManager.getInstance().ChangeAttackIntroduce(mons,int.Parse(mons.GetAttackValue())) * 6;
-			type = "敌人将六段攻击，共造成" + damage + "点伤害";
+			introduce = "敌人将六段攻击，共造成" + damage + "点伤害";
 			
 			nub.text = damage.ToString();
 			
@@ -84,10 +84,9 @@ public class MonsterIntention : MonoBehaviour {
 	/// Holding the icon shows the move description and releasing hides it.
 	/// </summary>
 	private void OnPress(bool isPressed) {
-		bool state = isPressed;
-		if (state)
+		if (isPressed)
 		{
-			PanelManager.getInstance().Show_MonsterIntentionPanel(type,head);
+			PanelManager.getInstance().Show_MonsterIntentionPanel(introduce,head);
 		}
 		else
 		{

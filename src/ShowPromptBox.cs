@@ -9,8 +9,7 @@ public class ShowPromptBox : MonoBehaviour {
     /// </summary>
     void OnPress(bool isPressed)
     {
-        bool status = isPressed;
-        if (status)
+        if (isPressed)
         {
             PanelManager.getInstance().Show_MonsterIntentionPanel(content, Title);
         }

@@ -70,8 +70,8 @@ public class SkillManager : MonoBehaviour
             }
             else
             {
-                float up = (float)skill_1_cd - (float)skill_1_round + 1;
-                float down = (float)skill_1_cd;
+                float up = (float)skill_1_cd - skill_1_round + 1;
+                float down = skill_1_cd;
                 btn1.ChangeMask(up / down);
             }
         }
@@ -93,8 +93,8 @@ public class SkillManager : MonoBehaviour
             }
             else
             {
-                float up = (float)skill_2_cd - (float)skill_2_round + 1;
-                float down = (float)skill_2_cd;
+                float up = (float)skill_2_cd - skill_2_round + 1;
+                float down = skill_2_cd;
                 btn2.ChangeMask(up / down);
             }
         }

@@ -12,8 +12,7 @@ public class SkillNeed : MonoBehaviour {
     /// </summary>
     private void OnPress(bool isPressed)
     {
-        bool status = isPressed;
-        if (status)
+        if (isPressed)
         {
 
             PanelManager.getInstance().Show_MonsterIntentionPanel("使用技能消耗魂石,通过杀敌和机缘获得", "魂石");
