@@ -37,7 +37,7 @@ public class Item : MonoBehaviour
 		if (this.itemmodel != null)
 		{
 			this.itemmodel.SetActive(false);
-			UnityEngine.Object.Destroy(this.itemmodel.gameObject);
+			Destroy(this.itemmodel);
 		}
 	}
 
@@ -51,14 +51,13 @@ public class Item : MonoBehaviour
 		{
 			this.itemmodel.SetActive(false);
 		}
-		yield break;
 	}
 
 	public void ClearMonster()
 	{
 		if (this.itemmodel != null)
 		{
-			UnityEngine.Object.Destroy(this.itemmodel.gameObject);
+			Destroy(this.itemmodel);
 		}
 	}
 
@@ -69,7 +68,7 @@ public class Item : MonoBehaviour
 	{
 		if (this.itemmodel != null)
 		{
-			UnityEngine.Object.Destroy(this.itemmodel.gameObject);
+			Destroy(this.itemmodel);
 		}
 		this.itemmodel = null;
 		this.itemmodel = gb;

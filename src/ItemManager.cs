@@ -134,13 +134,13 @@ public class ItemManager : MonoBehaviour {
         MoveManager.getInstance().SetPosition(SaveType.hero_x, SaveType.hero_y);
 
         GameObject refe = ((GameObject)Resources.Load(MainSceneManager.getInstance().GetHeroModel(), typeof(GameObject)));
-        GameObject _text = Instantiate(refe);
-        _text.name = "zhujue";
-        _text.transform.position = MoveManager.getInstance().GetObjs(SaveType.hero_x, SaveType.hero_y).transform.position;
-        _text.transform.rotation = MoveManager.getInstance().GetObjs(SaveType.hero_x, SaveType.hero_y).transform.rotation;
-        _text.transform.localEulerAngles = new Vector3(0, SaveType.herorotation, 0);
+        GameObject heroObject = Instantiate(refe);
+        heroObject.name = "zhujue";
+        heroObject.transform.position = MoveManager.getInstance().GetObjs(SaveType.hero_x, SaveType.hero_y).transform.position;
+        heroObject.transform.rotation = MoveManager.getInstance().GetObjs(SaveType.hero_x, SaveType.hero_y).transform.rotation;
+        heroObject.transform.localEulerAngles = new Vector3(0, SaveType.herorotation, 0);
 
-        BattelManager.getInstance().SetHero(_text.transform.gameObject.GetComponent<Hero>());
+        BattelManager.getInstance().SetHero(heroObject.GetComponent<Hero>());
 
 
 
@@ -160,8 +160,8 @@ public class ItemManager : MonoBehaviour {
                 SaveType.ItemInformationList[i].ItemType == ItemType.Elite ||
                 SaveType.ItemInformationList[i].ItemType == ItemType.BOSS)) {
 
-                MonsterInformation Monster = GlobalDic.getInstance().MonsterInformationByCode(SaveType.ItemInformationList[i].BattelModelID);
-                InitItemModel(scene, Monster.ID, Monster.MonsterCode, SaveType.ItemInformationList[i].ItemType);
+                MonsterInformation monster = GlobalDic.getInstance().MonsterInformationByCode(SaveType.ItemInformationList[i].BattelModelID);
+                InitItemModel(scene, monster.ID, monster.MonsterCode, SaveType.ItemInformationList[i].ItemType);
             } else {
                 scene.ChangeType(SaveType.ItemInformationList[i].ItemType);
             }
@@ -176,33 +176,33 @@ public class ItemManager : MonoBehaviour {
     /// <summary>
     /// 设置方块的类型和战斗模型ID，并生成方块上的模型
     /// </summary>
-    public void InitItemModel(Item obj, int model, string showmodel, ItemType type) {
-        obj.ChangeType(type);
-        obj.Informtion.BattelModelID = model;
+    public void InitItemModel(Item tile, int model, string showmodel, ItemType type) {
+        tile.ChangeType(type);
+        tile.Informtion.BattelModelID = model;
 
         // The boss tile always shows the same prefab; showmodel is ignored for it. Monsters and
         // elites load a prefab named by their code.
         if (type == ItemType.BOSS) {
-            obj.SetModel(InitModel("Prefabs/HeroModel/texiao3", obj, false));
+            tile.SetModel(InitModel("Prefabs/HeroModel/texiao3", tile, false));
 
         } else {
-            obj.SetModel(InitModel("Prefabs/MonsterModel/" + showmodel, obj));
+            tile.SetModel(InitModel("Prefabs/MonsterModel/" + showmodel, tile));
 
         }
     }
     /// <summary>
     /// 初始化陷阱和建造
     /// </summary>
-    public void InitJiYuanHezi(Item obj) {
+    public void InitJiYuanHezi(Item tile) {
         // Trap and Building tiles get a prop model. All other types are left as they are, so this
         // can be called on any tile.
-        if (obj.Informtion.ItemType == ItemType.Trap) {
-            obj.SetModel(InitModel("Prefabs/HeroModel/ChestOpen", obj, false));
+        if (tile.Informtion.ItemType == ItemType.Trap) {
+            tile.SetModel(InitModel("Prefabs/HeroModel/ChestOpen", tile, false));
         }
 
-        if (obj.Informtion.ItemType == ItemType.Building) {
+        if (tile.Informtion.ItemType == ItemType.Building) {
 
-            obj.SetModel(InitModel("Prefabs/HeroModel/Flag", obj, false, 1.4f));
+            tile.SetModel(InitModel("Prefabs/HeroModel/Flag", tile, false, 1.4f));
         }
     }
 
@@ -270,17 +270,17 @@ public class ItemManager : MonoBehaviour {
         for (int i = 0; i < mapX; i++) {
             for (int j = 0; j < mapY; j++) {
 
-                Item obj = MoveManager.getInstance().GetObjs(i, j);
+                Item tile = MoveManager.getInstance().GetObjs(i, j);
                 //初始化边界的类型和路线
                 if (j == 0 || j == Map_y - 1 || i == 0 || i == Map_x - 1) {
 
-                    SetType(obj.transform.GetComponent<Item>(), ItemType.Wall);
+                    SetType(tile, ItemType.Wall);
 
                 } else {
                     //先清空
-                    obj.ClearMonster();
+                    tile.ClearMonster();
 
-                    SetType(obj.transform.GetComponent<Item>(), ItemType.Route);
+                    SetType(tile, ItemType.Route);
                 }
             }
         }
@@ -313,18 +313,18 @@ public class ItemManager : MonoBehaviour {
         for (int i = 0; i < mapX; i++) {
             for (int j = 0; j < mapY; j++) {
 
-                Item obj = MoveManager.getInstance().GetObjs(i, j);
+                Item tile = MoveManager.getInstance().GetObjs(i, j);
 
                 //初始化怪物
-                if (obj.Informtion.ItemType == ItemType.Monster
-                    || obj.Informtion.ItemType == ItemType.Elite
-                    || obj.Informtion.ItemType == ItemType.BOSS) {
-                    MonsterInformation Monster = GlobalDic.getInstance().MonsterInformationByCode(obj.Informtion.BattelModelID);
-                    InitItemModel(obj, Monster.ID, Monster.MonsterCode, obj.Informtion.ItemType);
+                if (tile.Informtion.ItemType == ItemType.Monster
+                    || tile.Informtion.ItemType == ItemType.Elite
+                    || tile.Informtion.ItemType == ItemType.BOSS) {
+                    MonsterInformation monster = GlobalDic.getInstance().MonsterInformationByCode(tile.Informtion.BattelModelID);
+                    InitItemModel(tile, monster.ID, monster.MonsterCode, tile.Informtion.ItemType);
                 }
 
                 //初始化陷阱和建造
-                InitJiYuanHezi(obj);
+                InitJiYuanHezi(tile);
 
 
             }
@@ -345,16 +345,16 @@ public class ItemManager : MonoBehaviour {
         try {
 
             GameObject refe = ((GameObject)Resources.Load(modename, typeof(GameObject)));
-            GameObject _text = Instantiate(refe);
-            _text.transform.parent = parent.transform;
-            _text.transform.position = moveitem.transform.position;
-            _text.transform.rotation = moveitem.transform.rotation;
-            _text.transform.rotation = Quaternion.Euler(0, 180, 0);
-            _text.transform.localScale = new Vector3(scale, scale, scale);
+            GameObject model = Instantiate(refe);
+            model.transform.parent = parent.transform;
+            model.transform.position = moveitem.transform.position;
+            model.transform.rotation = moveitem.transform.rotation;
+            model.transform.rotation = Quaternion.Euler(0, 180, 0);
+            model.transform.localScale = new Vector3(scale, scale, scale);
             if (animation) {
-                _text.GetComponent<Monster>().Initialization(0);
+                model.GetComponent<Monster>().Initialization(0);
             }
-            return _text;
+            return model;
         } catch (System.Exception e) {
             Debug.Log("初始化场景怪物失败！！" + modename);
             return null;
@@ -401,14 +401,14 @@ public class ItemManager : MonoBehaviour {
     /// <summary>
     /// 英雄走过后变成独立材质
     /// </summary>
-    /// <param name="obj"></param>
+    /// <param name="tile"></param>
     /// <returns></returns>
-    public IEnumerator ItemGoToRount(Item obj) {
+    public IEnumerator ItemGoToRount(Item tile) {
         // Waits 0.1 seconds after the hero steps on the tile, then hides what is on it and turns
         // it back into plain Route.
         yield return new WaitForSeconds(0.1f);
-        obj.Hide();
-        SetType(obj, ItemType.Route);
+        tile.Hide();
+        SetType(tile, ItemType.Route);
         yield break;
     }
 
@@ -417,63 +417,63 @@ public class ItemManager : MonoBehaviour {
     /// from tiers 1, 2 and 3 unless initmonster is false. Wall, Route, Building and Trap tiles
     /// never touch BattelModelID.
     /// </summary>
-    private void SetType(Item obj, ItemType type, bool initmonster = true) {
+    private void SetType(Item tile, ItemType type, bool initmonster = true) {
 
 
         if (type == ItemType.Wall) {
-            obj.GetComponent<Renderer>().material = bai;
-            obj.ChangeType(ItemType.Wall);
+            tile.GetComponent<Renderer>().material = bai;
+            tile.ChangeType(ItemType.Wall);
 
 
         }
 
         if (type == ItemType.Route) {
-            obj.GetComponent<Renderer>().material = lv;
-            obj.GetComponent<Renderer>().material.color = Color.green;
-            obj.ChangeType(ItemType.Route);
+            tile.GetComponent<Renderer>().material = lv;
+            tile.GetComponent<Renderer>().material.color = Color.green;
+            tile.ChangeType(ItemType.Route);
 
         }
 
         if (type == ItemType.Building) {
-            obj.GetComponent<Renderer>().material = qianlan;
-            obj.GetComponent<Renderer>().material.color = Color.cyan;
-            obj.ChangeType(ItemType.Building);
+            tile.GetComponent<Renderer>().material = qianlan;
+            tile.GetComponent<Renderer>().material.color = Color.cyan;
+            tile.ChangeType(ItemType.Building);
         }
         if (type == ItemType.Trap) {
-            obj.GetComponent<Renderer>().material = huang;
-            obj.ChangeType(ItemType.Trap);
+            tile.GetComponent<Renderer>().material = huang;
+            tile.ChangeType(ItemType.Trap);
 
         }
 
         if (type == ItemType.Monster) {
 
-            obj.GetComponent<Renderer>().material = fen;
-            obj.ChangeType(type);
+            tile.GetComponent<Renderer>().material = fen;
+            tile.ChangeType(type);
             if (initmonster) {
 
-                MonsterInformation Monster = RandomManager.getInstance().GetMonsterIn(1);
-                obj.Informtion.BattelModelID = Monster.ID;
+                MonsterInformation monster = RandomManager.getInstance().GetMonsterIn(1);
+                tile.Informtion.BattelModelID = monster.ID;
             }
 
         }
 
         if (type == ItemType.Elite) {
 
-            obj.GetComponent<Renderer>().material = hong;
-            obj.ChangeType(type);
+            tile.GetComponent<Renderer>().material = hong;
+            tile.ChangeType(type);
             if (initmonster) {
 
-                MonsterInformation Monster = RandomManager.getInstance().GetMonsterIn(2);
-                obj.Informtion.BattelModelID = Monster.ID;
+                MonsterInformation monster = RandomManager.getInstance().GetMonsterIn(2);
+                tile.Informtion.BattelModelID = monster.ID;
             }
 
         }
         if (type == ItemType.BOSS) {
-            obj.GetComponent<Renderer>().material = shenlan;
-            obj.ChangeType(type);
+            tile.GetComponent<Renderer>().material = shenlan;
+            tile.ChangeType(type);
             if (initmonster) {
-                MonsterInformation Monster = RandomManager.getInstance().GetMonsterIn(3);
-                obj.Informtion.BattelModelID = Monster.ID;
+                MonsterInformation monster = RandomManager.getInstance().GetMonsterIn(3);
+                tile.Informtion.BattelModelID = monster.ID;
             }
 
         }
@@ -484,41 +484,41 @@ public class ItemManager : MonoBehaviour {
     /// <summary>
     /// 设置战斗之后的奖励数量
     /// </summary>
-    public RewardCardList SetRewardCardList(ItemType isMonster) {
-        RewardCardList BattelCardList = new RewardCardList();
+    public RewardCardList SetRewardCardList(ItemType type) {
+        RewardCardList rewards = new RewardCardList();
 
 
         int ValueCountNub = 0;
         int BuffCountNub = 0;
         int baolvtype = 0;
-        if (isMonster == ItemType.Monster) {
+        if (type == ItemType.Monster) {
             baolvtype = 1;
             ValueCountNub = 1;
-            BattelCardList.RewardMoney = RandomManager.getInstance().GetMoney(1);
+            rewards.RewardMoney = RandomManager.getInstance().GetMoney(1);
         }
-        if (isMonster == ItemType.Elite) {
+        if (type == ItemType.Elite) {
             baolvtype = 2;
             ValueCountNub = 1;
             BuffCountNub = 1;
-            BattelCardList.RewardMoney = RandomManager.getInstance().GetMoney(2);
+            rewards.RewardMoney = RandomManager.getInstance().GetMoney(2);
         }
 
-        if (isMonster == ItemType.BOSS) {
+        if (type == ItemType.BOSS) {
             baolvtype = 3;
             ValueCountNub = 1;
             BuffCountNub = 1;
-            BattelCardList.RewardMoney = RandomManager.getInstance().GetMoney(3);
+            rewards.RewardMoney = RandomManager.getInstance().GetMoney(3);
         }
 
 
         // Each count is at most 1, so each loop assigns its list at most once.
         for (int i = 0; i < ValueCountNub; i++) {
-            BattelCardList.BattelCardList = CheckBattelCard(baolvtype);
+            rewards.BattelCardList = CheckBattelCard(baolvtype);
         }
         for (int i = 0; i < BuffCountNub; i++) {
-            BattelCardList.SceneBuffList = CheckSceneBuff(baolvtype);
+            rewards.SceneBuffList = CheckSceneBuff(baolvtype);
         }
-        return BattelCardList;
+        return rewards;
 
     }
 
@@ -590,8 +590,7 @@ public class ItemManager : MonoBehaviour {
 
         if (if_choufu) {
 
-            obj = DiGui_Scenebuff(SceneBuffList, baolvtype);
-            return obj;
+            return DiGui_Scenebuff(SceneBuffList, baolvtype);
         } else {
             return obj;
         }

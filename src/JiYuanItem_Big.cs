@@ -30,7 +30,6 @@ public class JiYuanItem_Big
     /// </summary>
     public JiYuanItem_Big Clone()
     {
-        JiYuanItem_Big result = (JiYuanItem_Big)base.MemberwiseClone();
-        return result;
+        return (JiYuanItem_Big)MemberwiseClone();
     }
 }

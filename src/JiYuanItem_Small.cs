@@ -90,7 +90,6 @@ public class JiYuanItem_Small
     /// </summary>
     public JiYuanItem_Small Clone()
     {
-        JiYuanItem_Small result = (JiYuanItem_Small)base.MemberwiseClone();
-        return result;
+        return (JiYuanItem_Small)MemberwiseClone();
     }
 }

@@ -44,14 +44,14 @@ public class JiYuan_JiangShangItem : MonoBehaviour {
             isneedmoney = false;
             btnlabel.text = "获取";
             money.gameObject.SetActive(false);
-            moneyimage.gameObject.SetActive(false);
+            moneyimage.SetActive(false);
         }
         else {
             transform.localPosition = new Vector3(46.42f, transform.localPosition.y, transform.localPosition.z);
             isneedmoney = true;
             btnlabel.text = "购买";
             money.gameObject.SetActive(true);
-            moneyimage.gameObject.SetActive(true);
+            moneyimage.SetActive(true);
             money.text = mon.ToString();
         }
         

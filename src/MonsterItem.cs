@@ -24,7 +24,6 @@ public class MonsterItem
     /// </summary>
     public MonsterItem Clone()
     {
-        MonsterItem result = (MonsterItem)base.MemberwiseClone();
-        return result;
+        return (MonsterItem)MemberwiseClone();
     }
 }

@@ -214,14 +214,14 @@ public class MoveManager : MonoBehaviour {
 	private void IsAdd(int tempX, int tempY, List<Item> neighborList, Item EndNode){
 		// Index 0 is rejected on both axes, so row 0 and column 0 never become neighbours.
 		if (tempX < Map_x && tempX > 0 && tempY > 0 && tempY < Map_y) {
-			bool isobstacle = false;  //该节点是否是障碍
+			bool isWalkable = false;  //该节点是否可以行走
 			// Only Route and Building tiles can be walked; the target is also accepted when it is
 			// none of these, so a monster or trap can be stepped onto as the last tile.
 			if(objs[tempX, tempY].Informtion.ItemType == ItemType.Route || objs[tempX, tempY].Informtion.ItemType == ItemType.Building){		
-				isobstacle = true;
+				isWalkable = true;
 				neighborList.Add(objs[tempX, tempY]);
 			}
-			if(objs[tempX, tempY] == EndNode && !isobstacle){//如果下一个节点是障碍且不是目标值跳过；且目标值不是障碍，寻找路径
+			if(objs[tempX, tempY] == EndNode && !isWalkable){//如果下一个节点是障碍且不是目标值跳过；且目标值不是障碍，寻找路径
 				neighborList.Add(objs[tempX, tempY]);	
 			}
 		}
@@ -302,8 +302,7 @@ public class MoveManager : MonoBehaviour {
 			for (int i = 0; i < path.Count; i++) {
 				// Reverses the list into start-to-end order, because it was built from the end
 				// back along the parent links.
-				Item obj = path [path.Count - 1 -i];
-				path1.Add (obj);
+				path1.Add (path [path.Count - 1 -i]);
 			}
 			Transform[] pp = new Transform[path1.Count];
 			for (int i = 0; i < pp.Length; i++) {

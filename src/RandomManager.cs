@@ -116,26 +116,26 @@ public class RandomManager : MonoBehaviour
     /// <returns>The money.</returns>
     public int GetMoney(int type)
     {
-        int i = 0;
+        int money = 0;
         if (type == 1)
         {
-            i = RandomRange(40, 81);
+            money = RandomRange(40, 81);
         }
         if (type == 2)
         {
-            i = RandomRange(80, 121);
+            money = RandomRange(80, 121);
         }
         if (type == 3)
         {
-            i = RandomRange(160, 221);
+            money = RandomRange(160, 221);
         }
         // With option 8 active, the reward is scaled to three quarters, e.g. 100 becomes 75 after
         // GetInt rounding. Any type other than 1 to 3 stays 0.
         if (ChooseHeroPanel.getInstance().IsActive(8))
         {
-            i = ToolClass.getInstance().GetInt(i * 0.75f);
+            money = ToolClass.getInstance().GetInt(money * 0.75f);
         }
-        return i;
+        return money;
     }
 
     /// <summary>
@@ -207,7 +207,7 @@ public class RandomManager : MonoBehaviour
     public int GetScenebuff(int type = 0, int randtype = 1, int tries = 0)
     {
 
-        int num = 0;
+        int buffNumber = 0;
 
         if (type == 0)
         {
@@ -216,49 +216,49 @@ public class RandomManager : MonoBehaviour
             int value = RandomRange(1, 101);
             if (value <= Putong_List[randtype - 1])
             {
-                num = RandomRange(1, 10);
+                buffNumber = RandomRange(1, 10);
             }
             if (value <= Putong_List[randtype - 1] + Youxiu_List[randtype - 1] && value > Putong_List[randtype - 1])
             {
-                num = RandomRange(100, 111);
+                buffNumber = RandomRange(100, 111);
             }
             if (value <= Putong_List[randtype - 1] + Youxiu_List[randtype - 1] + Shishi_List[randtype - 1] && value > Putong_List[randtype - 1] + Youxiu_List[randtype - 1])
             {
-                num = RandomRange(200, 211);
+                buffNumber = RandomRange(200, 211);
             }
             if (value > Putong_List[randtype - 1] + Youxiu_List[randtype - 1] + Shishi_List[randtype - 1])
             {
-                num = RandomRange(300, 308);
+                buffNumber = RandomRange(300, 308);
             }
 
         }
         if (type == 1)
         {
-            num = RandomRange(1, 10);
+            buffNumber = RandomRange(1, 10);
         }
         if (type == 2)
         {
-            num = RandomRange(100, 111);
+            buffNumber = RandomRange(100, 111);
         }
         if (type == 3)
         {
-            num = RandomRange(200, 211);
+            buffNumber = RandomRange(200, 211);
         }
         if (type == 4)
         {
-            num = RandomRange(300, 308);
+            buffNumber = RandomRange(300, 308);
         }
 
-        bool flag = false;
+        bool isTaken = false;
 
         // A buff already owned or already on sale in the buff shop forces a reroll by recursion;
         // after 1000 rerolls (every buff in the tier taken) the last roll is kept, a duplicate. An
         // unknown type gives 0, which is checked like any number.
         for (int i = 0; i < HeadPanelManager.getInstance().GetSceneBuffList().Count; i++)
         {
-            if (HeadPanelManager.getInstance().GetSceneBuffList()[i].GetData().BuffNumber == num)
+            if (HeadPanelManager.getInstance().GetSceneBuffList()[i].GetData().BuffNumber == buffNumber)
             {
-                flag = true;
+                isTaken = true;
             }
 
 
@@ -269,9 +269,9 @@ public class RandomManager : MonoBehaviour
             {
                 for (int i = 0; i < BuffProShop.getInstance().GetBuffProShopALLItemList().bufflist.Count; i++)
                 {
-                    if (BuffProShop.getInstance().GetBuffProShopALLItemList().bufflist[i].BuffNumber == num)
+                    if (BuffProShop.getInstance().GetBuffProShopALLItemList().bufflist[i].BuffNumber == buffNumber)
                     {
-                        flag = true;
+                        isTaken = true;
                     }
                 }
             }
@@ -282,11 +282,11 @@ public class RandomManager : MonoBehaviour
 
         }
 
-        if (flag && tries < 1000)
+        if (isTaken && tries < 1000)
         {
             return GetScenebuff(type, randtype, tries + 1);
         }
-        return num;
+        return buffNumber;
     }
 
     /// <summary>
@@ -379,20 +379,17 @@ public class RandomManager : MonoBehaviour
         if (value == 0)
         {
             //返回101-106
-            int valuea = 101 + RandomRange(0, 6);
-            return valuea;
+            return 101 + RandomRange(0, 6);
         }
         if (value == 1)
         {
             //返回111-116
-            int valuea = 111 + RandomRange(0, 6);
-            return valuea;
+            return 111 + RandomRange(0, 6);
         }
         if (value == 2)
         {
             //返回121-126
-            int valuea = 121 + RandomRange(0, 6);
-            return valuea;
+            return 121 + RandomRange(0, 6);
         }
         return 0;
 

@@ -77,11 +77,11 @@ public class RewardPanel : MonoBehaviour {
     /// Clears every handler bound earlier so that only one scene change runs on close. A BOSS fight
     /// leads to the Kuajie scene and every other type returns to main.
     /// </summary>
-    public void InitRewardPanel(RewardCardList list,ItemType ItemType) {
+    public void InitRewardPanel(RewardCardList rewards,ItemType ItemType) {
         if (Event_ReturnMainScene != null) {
-            foreach (RewardPanelEvent dgVar in Event_ReturnMainScene.GetInvocationList())
+            foreach (RewardPanelEvent handler in Event_ReturnMainScene.GetInvocationList())
             {
-                Event_ReturnMainScene -= (dgVar as RewardPanelEvent);
+                Event_ReturnMainScene -= handler;
             }
         }
         if (ItemType == ItemType.BOSS)
@@ -102,19 +102,19 @@ public class RewardPanel : MonoBehaviour {
         int index=0;
         index++;
         RewardItemList[index-1].gameObject.SetActive(true);
-        RewardItemList[index - 1].Init(index, null, null, list.RewardMoney);
+        RewardItemList[index - 1].Init(index, null, null, rewards.RewardMoney);
 
-        if (list.BattelCardList.Count > 0) {
+        if (rewards.BattelCardList.Count > 0) {
             index++;
             RewardItemList[index - 1].gameObject.SetActive(true);
-            RewardItemList[index - 1].Init(index, list.BattelCardList, null);
+            RewardItemList[index - 1].Init(index, rewards.BattelCardList, null);
         
         }
 
-        if (list.SceneBuffList.Count > 0) {
+        if (rewards.SceneBuffList.Count > 0) {
             index++;
             RewardItemList[index - 1].gameObject.SetActive(true);
-            RewardItemList[index - 1].Init(index, null, list.SceneBuffList);
+            RewardItemList[index - 1].Init(index, null, rewards.SceneBuffList);
         }
         grid.repositionNow = true;
 	}

@@ -10,7 +10,7 @@ public class ToolClass : MonoBehaviour
 	private void Awake()
 	{
 		ToolClass.instance = this;
-		UnityEngine.Object.DontDestroyOnLoad(this);
+		DontDestroyOnLoad(this);
 	}
 
 	public static ToolClass getInstance()
@@ -52,7 +52,7 @@ public class ToolClass : MonoBehaviour
 		hashtable.Add("easeType", iTween.EaseType.linear);
 		hashtable.Add("time", 1.2f);
 		hashtable.Add("islocal", true);
-		iTween.MoveTo(ga.gameObject, hashtable);
+		iTween.MoveTo(ga, hashtable);
 	}
 
 	public void CardMoveByTime(GameObject ga, Vector3 position, float time)
@@ -64,7 +64,7 @@ public class ToolClass : MonoBehaviour
 		hashtable.Add("loopType", "none");
 		hashtable.Add("islocal", true);
 		hashtable.Add("position", position);
-		iTween.MoveTo(ga.gameObject, hashtable);
+		iTween.MoveTo(ga, hashtable);
 	}
 
 	/// <summary>
@@ -83,10 +83,10 @@ public class ToolClass : MonoBehaviour
 			hashtable.Add("loopType", "none");
 			hashtable.Add("onstart", "CardAnimationStart");
 			hashtable.Add("onstartparams", ga);
-			hashtable.Add("onstarttarget", base.gameObject);
+			hashtable.Add("onstarttarget", gameObject);
 			hashtable.Add("oncomplete", "CardAnimationEnd");
 			hashtable.Add("oncompleteparams", ga);
-			hashtable.Add("oncompletetarget", base.gameObject);
+			hashtable.Add("oncompletetarget", gameObject);
 			hashtable.Add("islocal", true);
 			hashtable.Add("position", position);
 			iTween.MoveTo(ga.gameObject, hashtable);
@@ -145,15 +145,15 @@ public class ToolClass : MonoBehaviour
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("path", paths);
 		hashtable.Add("easeType", iTween.EaseType.linear);
-		hashtable.Add("time", (float)paths.Length * this.speed);
+		hashtable.Add("time", paths.Length * this.speed);
 		hashtable.Add("movetopath", true);
 		hashtable.Add("orienttopath", true);
 		hashtable.Add("onstart", "PathMoveAnimationStart");
 		hashtable.Add("onstartparams", ga);
-		hashtable.Add("onstarttarget", base.gameObject);
+		hashtable.Add("onstarttarget", gameObject);
 		hashtable.Add("oncomplete", "PathMoveAnimationEnd");
 		hashtable.Add("oncompleteparams", ga);
-		hashtable.Add("oncompletetarget", base.gameObject);
+		hashtable.Add("oncompletetarget", gameObject);
 		iTween.MoveTo(ga.gameObject, hashtable);
 	}
 
@@ -161,20 +161,20 @@ public class ToolClass : MonoBehaviour
 	/// Duration scales with value_speed: 2 gives 0.25 s. The target is the world position, unlike
 	/// the local card moves.
 	/// </summary>
-	public void Move(Hero ga, GameObject position, int value_speed = 1)
+	public void Move(Hero ga, GameObject target, int value_speed = 1)
 	{
 		Hashtable hashtable = new Hashtable();
 		hashtable.Add("easeType", iTween.EaseType.linear);
-		hashtable.Add("time", (float)value_speed * this.speed);
+		hashtable.Add("time", value_speed * this.speed);
 		hashtable.Add("NamedValueColor", "_SpecColor");
 		hashtable.Add("loopType", "none");
 		hashtable.Add("onstart", "AnimationStart");
 		hashtable.Add("onstartparams", ga);
-		hashtable.Add("onstarttarget", base.gameObject);
+		hashtable.Add("onstarttarget", gameObject);
 		hashtable.Add("oncomplete", "AnimationEnd");
 		hashtable.Add("oncompleteparams", ga);
-		hashtable.Add("oncompletetarget", base.gameObject);
-		hashtable.Add("position", position.transform.position);
+		hashtable.Add("oncompletetarget", gameObject);
+		hashtable.Add("position", target.transform.position);
 		iTween.MoveTo(ga.gameObject, hashtable);
 	}
 
