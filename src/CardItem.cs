@@ -75,7 +75,7 @@ public class CardItem : UIDragDropItem{
 
 	/// <summary>
 	/// Highlights cards related to the hand card. Its CardCode must end in one digit: "abc2" gives
-	/// name "abc" and i 2, so a card containing "abc" and ending in "3" turns green and other "abc"
+	/// codeStem "abc" and step 2, so a card containing "abc" and ending in "3" turns green and other "abc"
 	/// cards white. A non-digit last character makes int.Parse throw.
 	/// </summary>
 	public void MiJieffect()
@@ -88,11 +88,11 @@ public class CardItem : UIDragDropItem{
 		BattelCard card=CombatLogic.getInstance().GetHandCard();
 		if(card!=null && card.QuanFa!=null)
 		{
-			string name=card.CardCode.Substring(0,card.CardCode.Length-1);
-			int i=int.Parse(card.CardCode.Substring(card.CardCode.Length-1,1));
-			if(information.CardCode.Contains(name))
+			string codeStem=card.CardCode.Substring(0,card.CardCode.Length-1);
+			int step=int.Parse(card.CardCode.Substring(card.CardCode.Length-1,1));
+			if(information.CardCode.Contains(codeStem))
 			{
-				if(information.CardCode.EndsWith((i+1).ToString()))
+				if(information.CardCode.EndsWith((step+1).ToString()))
 				{
 					ShowShanShuo(false);
 				}else{
@@ -266,43 +266,43 @@ public class CardItem : UIDragDropItem{
 	/// </summary>
 	public void ShowTiShiInit()
 	{
-		string[] Keyword1 = GetInformation().Keyword.Split(',');
+		string[] keywords = GetInformation().Keyword.Split(',');
 
-		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-		System.Collections.Generic.List<string> list1 = new System.Collections.Generic.List<string>();
+		System.Collections.Generic.List<string> heads = new System.Collections.Generic.List<string>();
+		System.Collections.Generic.List<string> texts = new System.Collections.Generic.List<string>();
 
-		for(int i=0;i<Keyword1.Length;i++)
-		{	if (Keyword1[i] != string.Empty)
+		for(int i=0;i<keywords.Length;i++)
+		{	if (keywords[i] != string.Empty)
 			{
-				BattelBuff battelBuff = GlobalDic.getInstance().GetBattelBuffByName(Keyword1[i]);
+				BattelBuff battelBuff = GlobalDic.getInstance().GetBattelBuffByName(keywords[i]);
 				if(battelBuff!=null)
 				{
-					list.Add(Keyword1[i]);
+					heads.Add(keywords[i]);
 					if(battelBuff.NowLevel == 0)
 					{
-						list1.Add(battelBuff.Introduce);
+						texts.Add(battelBuff.Introduce);
 					}
 					else
 					{
-						list1.Add(battelBuff.UpgradeIntroduce);
+						texts.Add(battelBuff.UpgradeIntroduce);
 					}
 	
 	
 				}
-				WordKey wordBuff = GlobalDic.getInstance().GetWordKeyDicByName(Keyword1[i]);
+				WordKey wordBuff = GlobalDic.getInstance().GetWordKeyDicByName(keywords[i]);
 				if(wordBuff!=null)
 				{
-					list.Add(Keyword1[i]);
-					list1.Add(wordBuff.Introduce);
-					if(Keyword1[i]=="消耗" || Keyword1[i]=="空灵")
+					heads.Add(keywords[i]);
+					texts.Add(wordBuff.Introduce);
+					if(keywords[i]=="消耗" || keywords[i]=="空灵")
 					IsXiaoHao=true;
 				}
 			}
 		}
-		if(list.Count>0)
+		if(heads.Count>0)
 		{
-			Head=list.ToArray();
-			Text=list1.ToArray();
+			Head=heads.ToArray();
+			Text=texts.ToArray();
 		}
 
 	}

@@ -25,7 +25,7 @@ public class CardPromptBox : MonoBehaviour
 
 	public void ChangeXing(BattelCard card)
 	{
-		int num = card.Introduce.IndexOf("*");
+		int markerIndex = card.Introduce.IndexOf("*");
 		if (card.NowLimit == 1)
 		{
 			this.xing.spriteName = "xing";
@@ -35,26 +35,20 @@ public class CardPromptBox : MonoBehaviour
 			{
 				this.energy.text = (card.Energy - card.UpgradeEnergy).ToString();
 			}
-			if (num > -1)
+			if (markerIndex > -1)
 			{
-				string[] array = card.Introduce.Split(new char[]
-				{
-					'*'
-				});
-				this.introduce.text = array[0] + card.UpgradeValue + array[1];
+				string[] parts = card.Introduce.Split('*');
+				this.introduce.text = parts[0] + card.UpgradeValue + parts[1];
 			}
 		}
 		else
 		{
 			this.xing.spriteName = "xing-di";
 			this.introduce.text = card.Introduce;
-			if (num > -1)
+			if (markerIndex > -1)
 			{
-				string[] array2 = card.Introduce.Split(new char[]
-				{
-					'*'
-				});
-				this.introduce.text = array2[0] + card.OrdinaryValue + array2[1];
+				string[] parts = card.Introduce.Split('*');
+				this.introduce.text = parts[0] + card.OrdinaryValue + parts[1];
 			}
 		}
 	}

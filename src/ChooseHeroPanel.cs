@@ -50,27 +50,21 @@ public class ChooseHeroPanel : MonoBehaviour
 	private void Awake()
 	{
 		ChooseHeroPanel.instance = this;
-		List<string> list = new List<string>();
-		list.Add("商城物品费用增加四分之一");
-		list.Add("敌人生命和伤害得到加强");
-		list.Add("商店和机缘中不会出现升级过的卡片");
-		list.Add("通关最多恢复生命值一半");
-		list.Add("最大生命值下降四分之一");
-		list.Add("全部敌人获得加强BUFF");
-		list.Add("商店恢复效果减少三分之一");
-		list.Add("战斗收入减少四分之一");
-		list.Add("敌人生命和伤害再次得到加强");
-		for (int i = 0; i < list.Count; i++)
+		List<string> tierEffects = new List<string>();
+		tierEffects.Add("商城物品费用增加四分之一");
+		tierEffects.Add("敌人生命和伤害得到加强");
+		tierEffects.Add("商店和机缘中不会出现升级过的卡片");
+		tierEffects.Add("通关最多恢复生命值一半");
+		tierEffects.Add("最大生命值下降四分之一");
+		tierEffects.Add("全部敌人获得加强BUFF");
+		tierEffects.Add("商店恢复效果减少三分之一");
+		tierEffects.Add("战斗收入减少四分之一");
+		tierEffects.Add("敌人生命和伤害再次得到加强");
+		for (int i = 0; i < tierEffects.Count; i++)
 		{
 			JinJie jinJie = new JinJie();
 			jinJie.index = i + 1;
-			jinJie.introduce = string.Concat(new object[]
-			{
-				"进阶",
-				jinJie.index,
-				",",
-				list[i]
-			});
+			jinJie.introduce = "进阶" + jinJie.index + "," + tierEffects[i];
 			jinJie.isactive = false;
 			this.JinJieList.Add(jinJie);
 		}
@@ -129,13 +123,7 @@ public class ChooseHeroPanel : MonoBehaviour
 	{
 		this.heroname.text = hero.Name;
 		this.shengpin.text = hero.shengpin;
-		this.shengming.text = string.Concat(new object[]
-		{
-			"生命：",
-			hero.Max_hp,
-			"/",
-			hero.Max_hp
-		});
+		this.shengming.text = "生命：" + hero.Max_hp + "/" + hero.Max_hp;
 		this.jinbi.text = "金币：" + hero.InitMoney;
 		this.jineng.text = hero.jineng;
 	}
@@ -150,7 +138,7 @@ public class ChooseHeroPanel : MonoBehaviour
 	{
 		if (this.ChooseHero == 1)
 		{
-			UnityEngine.Debug.Log("确定角色，开始游戏");
+			Debug.Log("确定角色，开始游戏");
 			RandomManager.getInstance().InitSeet(0);
 			this.HideChooseHeroPanel();
 			// Activates the first Difficulty tiers; 0 leaves all of them off.
@@ -159,20 +147,20 @@ public class ChooseHeroPanel : MonoBehaviour
 		}
 		else
 		{
-			base.StartCoroutine(PanelManager.getInstance().ShowWarning("该人物尚未完善，敬请期待！请选择1号人物", 0f, 0f));
+			StartCoroutine(PanelManager.getInstance().ShowWarning("该人物尚未完善，敬请期待！请选择1号人物", 0f, 0f));
 		}
 	}
 
 	/// <summary>
-	/// Tier i+1 is active exactly when i &lt; index, so index must be at most 9.
+	/// Tier i+1 is active exactly when i &lt; difficulty, so difficulty must be at most 9.
 	/// </summary>
-	public void InitJinJieItem(int index)
+	public void InitJinJieItem(int difficulty)
 	{
 		for (int i = 0; i < this.JinJieList.Count; i++)
 		{
 			this.JinJieList[i].isactive = false;
 		}
-		for (int j = 0; j < index; j++)
+		for (int j = 0; j < difficulty; j++)
 		{
 			this.JinJieList[j].isactive = true;
 		}
@@ -223,7 +211,7 @@ public class ChooseHeroPanel : MonoBehaviour
 
 	public void JinJieBtn()
 	{
-		UnityEngine.Debug.Log("点击进阶模式");
+		Debug.Log("点击进阶模式");
 		// A second click clears the choice. Otherwise only hero 1 can pick a tier, which needs at
 		// least one clear first.
 		if (this.ChooseHero != 2 && this.ChooseHero != 3)
@@ -239,7 +227,7 @@ public class ChooseHeroPanel : MonoBehaviour
 			{
 				if (this.MaxDifficulty_Hero1 == 0)
 				{
-					base.StartCoroutine(PanelManager.getInstance().ShowWarning("普通模式通关一次开启进阶模式。", 156.3f, -140.2f));
+					StartCoroutine(PanelManager.getInstance().ShowWarning("普通模式通关一次开启进阶模式。", 156.3f, -140.2f));
 				}
 				else
 				{
@@ -272,28 +260,25 @@ public class ChooseHeroPanel : MonoBehaviour
 
 	public void ChooseHero1()
 	{
-		Attribute heroAttributeByID = GlobalDic.getInstance().GetHeroAttributeByID(1);
-		this.InitHeroIntroducePanel(heroAttributeByID);
+		this.InitHeroIntroducePanel(GlobalDic.getInstance().GetHeroAttributeByID(1));
 		this.Hero1.SetActive(true);
 		this.ChooseHero = 1;
 	}
 
 	public void ChooseHero2()
 	{
-		Attribute heroAttributeByID = GlobalDic.getInstance().GetHeroAttributeByID(2);
-		this.InitHeroIntroducePanel(heroAttributeByID);
+		this.InitHeroIntroducePanel(GlobalDic.getInstance().GetHeroAttributeByID(2));
 		this.Hero1.SetActive(false);
 		this.ChooseHero = 2;
-		base.StartCoroutine(PanelManager.getInstance().ShowWarning("该人物尚未完善，敬请期待！", 0f, 0f));
+		StartCoroutine(PanelManager.getInstance().ShowWarning("该人物尚未完善，敬请期待！", 0f, 0f));
 	}
 
 	public void ChooseHero3()
 	{
-		Attribute heroAttributeByID = GlobalDic.getInstance().GetHeroAttributeByID(3);
-		this.InitHeroIntroducePanel(heroAttributeByID);
+		this.InitHeroIntroducePanel(GlobalDic.getInstance().GetHeroAttributeByID(3));
 		this.Hero1.SetActive(false);
 		this.ChooseHero = 3;
-		base.StartCoroutine(PanelManager.getInstance().ShowWarning("该人物尚未完善，敬请期待！", 0f, 0f));
+		StartCoroutine(PanelManager.getInstance().ShowWarning("该人物尚未完善，敬请期待！", 0f, 0f));
 	}
 
 	public void ChooseHero4()

@@ -88,8 +88,7 @@ public class DateManager : MonoBehaviour
 
         sr.Close();
         sr.Dispose();
-        SaveType GameData = JsonMapper.ToObject<SaveType>(json);
-        return GameData;
+        return JsonMapper.ToObject<SaveType>(json);
     }
     private void DeleteFile(string path, string name)
     {

@@ -6,7 +6,7 @@ public class GetPropPanel : MonoBehaviour
     /// Callback run once the panel is accepted or dismissed; ShowPanel resets it on every show.
     /// </summary>
     public delegate void GetPropPanelEvent();
-    public GetPropPanel.GetPropPanelEvent tickEvent;
+    public GetPropPanelEvent tickEvent;
     /// <summary>
     /// Holds whichever instance woke last, so only one panel should exist in a scene.
     /// </summary>
@@ -82,13 +82,13 @@ public class GetPropPanel : MonoBehaviour
     /// <summary>
     /// fromtype 1 chains the tutorial's OverBtn onto the callback; any other value leaves it empty.
     /// </summary>
-    public void ShowPanel(YuanShi code, int fromtype = 0)
+    public void ShowPanel(YuanShi yuanShi, int fromtype = 0)
     {
         // Clears handlers left over from the previous show so they don't fire twice.
         this.tickEvent = null;
         if (fromtype == 1)
         {
-            this.tickEvent = (GetPropPanel.GetPropPanelEvent)Delegate.Combine(this.tickEvent, new GetPropPanel.GetPropPanelEvent(this.AddEvent1));
+            this.tickEvent += this.AddEvent1;
         }
         // All three rewards are cleared first, so one left over from an earlier show can never be
         // granted by YesBtn.
@@ -96,88 +96,85 @@ public class GetPropPanel : MonoBehaviour
         this.information_SceneBuff = null;
         this.information_BattelCard = null;
         this.energy_go.SetActive(false);
-        if (code.GoodsType == "卡牌")
+        if (yuanShi.GoodsType == "卡牌")
         {
             try
             {
-                BattelCard battelCardByCode = GlobalDic.getInstance().GetBattelCardByCode(code.Goods);
-                if (battelCardByCode != null)
+                BattelCard card = GlobalDic.getInstance().GetBattelCardByCode(yuanShi.Goods);
+                if (card != null)
                 {
-                    this.information_BattelCard = battelCardByCode;
+                    this.information_BattelCard = card;
                     this.image.atlas = HeadPanelManager.getInstance().PropBuff;
-                    this.image.spriteName = battelCardByCode.ImageStr;
+                    this.image.spriteName = card.ImageStr;
                     // Only the first '*' is replaced by OrdinaryValue, and text after any later
                     // '*' is dropped. For example, "Deal * damage" with value 6 reads "Deal 6
                     // damage".
-                    if (battelCardByCode.Introduce.IndexOf("*") > -1)
+                    if (card.Introduce.IndexOf("*") > -1)
                     {
-                        string[] array = battelCardByCode.Introduce.Split(new char[]
-                        {
-                            '*'
-                        });
-                        this.introduce.text = array[0] + battelCardByCode.OrdinaryValue.ToString() + array[1];
+                        string[] parts = card.Introduce.Split('*');
+                        this.introduce.text = parts[0] + card.OrdinaryValue.ToString() + parts[1];
                     }
                     else
                     {
-                        this.introduce.text = battelCardByCode.Introduce;
+                        this.introduce.text = card.Introduce;
                     }
                     this.energy_go.SetActive(true);
                     // An energy of 250 is shown as "X" rather than as a number.
-                    if (battelCardByCode.Energy != 250)
+                    if (card.Energy != 250)
                     {
-                        this.energy_label.text = battelCardByCode.Energy.ToString();
+                        this.energy_label.text = card.Energy.ToString();
                     }
                     else
                     {
                         this.energy_label.text = "X";
                     }
-                    this.name.text = battelCardByCode.CardName;
-                    HeadPanelManager.getInstance().ChangeColor(battelCardByCode.Pinzhi, this.name, this.buff_kuang);
+                    this.name.text = card.CardName;
+                    HeadPanelManager.getInstance().ChangeColor(card.Pinzhi, this.name, this.buff_kuang);
                 }
             }
             catch (Exception)
             {
-                Debug.Log("购买源石开出卡牌，添加失败，编号为：" + code.Goods);
+                Debug.Log("购买源石开出卡牌，添加失败，编号为：" + yuanShi.Goods);
             }
         }
-        if (code.GoodsType == "宝物")
+        if (yuanShi.GoodsType == "宝物")
         {
             try
             {
-                SceneBuff sceneBuffDicByCode = GlobalDic.getInstance().GetSceneBuffDicByCode(code.Goods);
-                if (sceneBuffDicByCode != null)
+                SceneBuff buff = GlobalDic.getInstance().GetSceneBuffDicByCode(yuanShi.Goods);
+                if (buff != null)
                 {
-                    this.information_SceneBuff = sceneBuffDicByCode;
+                    this.information_SceneBuff = buff;
                     this.image.atlas = HeadPanelManager.getInstance().PropBuff;
-                    this.image.spriteName = sceneBuffDicByCode.ImageStr;
-                    this.introduce.text = sceneBuffDicByCode.Introduce;
-                    this.name.text = sceneBuffDicByCode.BuffName;
-                    HeadPanelManager.getInstance().ChangeColor(sceneBuffDicByCode.BuffGrade, this.name, this.buff_kuang);
+                    this.image.spriteName = buff.ImageStr;
+                    this.introduce.text = buff.Introduce;
+                    this.name.text = buff.BuffName;
+                    HeadPanelManager.getInstance().ChangeColor(buff.BuffGrade, this.name, this.buff_kuang);
                 }
             }
             catch (Exception)
             {
-                Debug.Log("购买源石开出宝物，添加失败，编号为：" + code.Goods);
+                Debug.Log("购买源石开出宝物，添加失败，编号为：" + yuanShi.Goods);
             }
         }
-        if (code.GoodsType == "道具")
+        if (yuanShi.GoodsType == "道具")
         {
             try
             {
-                PropItemData propItemDataDicByCode = GlobalDic.getInstance().PropItemDataDicByCode(code.Goods);
-                if (propItemDataDicByCode != null)
+                PropItemData prop = GlobalDic.getInstance().PropItemDataDicByCode(yuanShi.Goods);
+                if (prop != null)
                 {
-                    this.information_PropItemData = propItemDataDicByCode;
+                    this.information_PropItemData = prop;
                     this.image.atlas = HeadPanelManager.getInstance().PropDaoju;
-                    this.image.spriteName = propItemDataDicByCode.ImageStr;
-                    this.introduce.text = propItemDataDicByCode.Introduce;
-                    this.name.text = propItemDataDicByCode.Name;
-                    HeadPanelManager.getInstance().ChangeColor(propItemDataDicByCode.Quality, this.name, this.buff_kuang);
+                    this.image.spriteName = prop.ImageStr;
+                    this.introduce.text = prop.Introduce;
+                    this.name.text = prop.Name;
+                    HeadPanelManager.getInstance().ChangeColor(prop.Quality, this.name, this.buff_kuang);
                 }
             }
             catch (Exception)
             {
-                Debug.Log("购买源石开出道具，添加失败，编号为：" + code.Goods);
+                Debug.Log("购买源石开出道具，添加失败，编号为：" + yuanShi.Goods);
             }
         }
         // Sprite names holding '_' are drawn at 90x90, all others at 100x100.

@@ -7,7 +7,7 @@ using UnityEngine;
 /// </summary>
 public class GlobalDic : MonoBehaviour
 {
-    private static GlobalDic testinsatnce = null;
+    private static GlobalDic instance = null;
 
     private Dictionary<string, MonsterItem> MonsterItemDic = new Dictionary<string, MonsterItem>();
     private Dictionary<string, YuanShi> YuanShiDic = new Dictionary<string, YuanShi>();
@@ -79,7 +79,7 @@ public class GlobalDic : MonoBehaviour
 
     void Awake()
     {
-        testinsatnce = this;
+        instance = this;
         DontDestroyOnLoad(this.gameObject);
 
         string str = string.Empty;
@@ -147,7 +147,7 @@ public class GlobalDic : MonoBehaviour
 
     public static GlobalDic getInstance()
     {
-        return testinsatnce;
+        return instance;
     }
 
     /// <summary>
@@ -158,8 +158,7 @@ public class GlobalDic : MonoBehaviour
     {
         for (int i = 0; i < TaskItemInformationList.Count; i++)
         {
-            int flag = PlayerPrefs.GetInt("Achievement_" + TaskItemInformationList[i].ID);
-            if (flag == 1)
+            if (PlayerPrefs.GetInt("Achievement_" + TaskItemInformationList[i].ID) == 1)
             {
                 TaskItemInformationList[i].IsPass = true;
             }

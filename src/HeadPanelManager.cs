@@ -18,7 +18,7 @@ public class HeadPanelManager : MonoBehaviour
 
 	private static HeadPanelManager instance;
 
-	private GameObject SceneBuffItem;
+	private GameObject sceneBuffPrefab;
 
 	public UIGrid SceneBuffGrid;
 
@@ -43,26 +43,26 @@ public class HeadPanelManager : MonoBehaviour
 	/// <summary>
 	/// Unknown grades fall back to the putong colour and frame.
 	/// </summary>
-	public void ChangeColor(string type, UILabel name, UISprite kuang)
+	public void ChangeColor(string type, UILabel nameLabel, UISprite kuang)
 	{
 		if (type == "youxiu")
 		{
-			name.color = this.youxiu.color;
+			nameLabel.color = this.youxiu.color;
 			kuang.spriteName = "daoju-lan-84";
 		}
 		else if (type == "shishi")
 		{
-			name.color = this.shishi.color;
+			nameLabel.color = this.shishi.color;
 			kuang.spriteName = "daoju-zi-83";
 		}
 		else if (type == "chuanshuo")
 		{
-			name.color = this.chuanshuo.color;
+			nameLabel.color = this.chuanshuo.color;
 			kuang.spriteName = "daoju-jin-84";
 		}
 		else
 		{
-			name.color = this.putong.color;
+			nameLabel.color = this.putong.color;
 			kuang.spriteName = "daoju-lv-83";
 		}
 	}
@@ -71,7 +71,7 @@ public class HeadPanelManager : MonoBehaviour
 	{
 		HeadPanelManager.instance = this;
 		this.BaseBuffList = new List<SceneBuffItem>();
-		this.SceneBuffItem = (GameObject)Resources.Load("Prefabs/UI/SceneBuff", typeof(GameObject));
+		this.sceneBuffPrefab = (GameObject)Resources.Load("Prefabs/UI/SceneBuff", typeof(GameObject));
 	}
 
 	public static HeadPanelManager getInstance()
@@ -89,12 +89,12 @@ public class HeadPanelManager : MonoBehaviour
 	/// </summary>
 	public string GetSceneBuffSaveList()
 	{
-		string text = string.Empty;
+		string saveText = string.Empty;
 		for (int i = 0; i < this.BaseBuffList.Count; i++)
 		{
-			text = text + "_" + this.BaseBuffList[i].GetData().BuffNumber;
+			saveText = saveText + "_" + this.BaseBuffList[i].GetData().BuffNumber;
 		}
-		return text;
+		return saveText;
 	}
 
 	public void CardEvent()
@@ -115,7 +115,7 @@ public class HeadPanelManager : MonoBehaviour
 		{
 			if (this.BaseBuffList[i].GetData().CombatTrigger == "shi")
 			{
-				base.StartCoroutine(this.BaseBuffList[i].PlayAnima());
+				StartCoroutine(this.BaseBuffList[i].PlayAnima());
 			}
 		}
 	}
@@ -124,47 +124,47 @@ public class HeadPanelManager : MonoBehaviour
 	/// A buff with a Type replaces any existing buff of the same Type when it ranks at least as
 	/// high. It is added new only if no buff shares that Type.
 	/// </summary>
-	private void ReplaceSceneBuff(SceneBuff buffname)
+	private void ReplaceSceneBuff(SceneBuff buff)
 	{
-		bool flag = false;
+		bool hasSameType = false;
 		for (int i = 0; i < this.BaseBuffList.Count; i++)
 		{
-			if (this.BaseBuffList[i].GetData().Type == buffname.Type)
+			if (this.BaseBuffList[i].GetData().Type == buff.Type)
 			{
-				flag = true;
-				if (this.SceneBuffReplace(buffname, this.BaseBuffList[i].GetData()))
+				hasSameType = true;
+				if (this.SceneBuffReplace(buff, this.BaseBuffList[i].GetData()))
 				{
-					UnityEngine.Debug.Log("替换buff:" + this.BaseBuffList[i].GetData().BuffName + "使用" + buffname.BuffName);
-					this.BaseBuffList[i].Init(buffname);
-					CombatLogic.getInstance().AnalysisSceenBuff_Scene(buffname, false);
+					Debug.Log("替换buff:" + this.BaseBuffList[i].GetData().BuffName + "使用" + buff.BuffName);
+					this.BaseBuffList[i].Init(buff);
+					CombatLogic.getInstance().AnalysisSceenBuff_Scene(buff, false);
 				}
 				else
 				{
-					base.StartCoroutine(PanelManager.getInstance().ShowWarning("体质与瞳术，只能被高阶或同阶替代", 0f, 0f));
+					StartCoroutine(PanelManager.getInstance().ShowWarning("体质与瞳术，只能被高阶或同阶替代", 0f, 0f));
 				}
 			}
 		}
-		if (!flag)
+		if (!hasSameType)
 		{
-			GameObject gameObject = UnityEngine.Object.Instantiate(this.SceneBuffItem) as GameObject;
-			gameObject.transform.parent = this.SceneBuffGrid.transform;
-			gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-			gameObject.transform.localPosition = this.SceneBuffGrid.transform.localPosition;
-			gameObject.GetComponent<SceneBuffItem>().Init(buffname);
-			base.StartCoroutine(gameObject.GetComponent<SceneBuffItem>().PlayAnima());
-			this.BaseBuffList.Add(gameObject.GetComponent<SceneBuffItem>());
+			GameObject buffObject = UnityEngine.Object.Instantiate(this.sceneBuffPrefab);
+			buffObject.transform.parent = this.SceneBuffGrid.transform;
+			buffObject.transform.localScale = new Vector3(1f, 1f, 1f);
+			buffObject.transform.localPosition = this.SceneBuffGrid.transform.localPosition;
+			buffObject.GetComponent<SceneBuffItem>().Init(buff);
+			StartCoroutine(buffObject.GetComponent<SceneBuffItem>().PlayAnima());
+			this.BaseBuffList.Add(buffObject.GetComponent<SceneBuffItem>());
 			this.SceneBuffGrid.repositionNow = true;
-			CombatLogic.getInstance().AnalysisSceenBuff_Scene(buffname, false);
+			CombatLogic.getInstance().AnalysisSceenBuff_Scene(buff, false);
 		}
 	}
 
 	private bool SceneBuffReplace(SceneBuff newscenebuff, SceneBuff oldscenebuff)
 	{
 		bool result = false;
-		int scenebuffType = this.GetScenebuffType(newscenebuff);
-		int scenebuffType2 = this.GetScenebuffType(oldscenebuff);
+		int newRank = this.GetScenebuffType(newscenebuff);
+		int oldRank = this.GetScenebuffType(oldscenebuff);
 		// Equal grades still replace, so a same-grade buff overwrites the old one.
-		if (scenebuffType >= scenebuffType2)
+		if (newRank >= oldRank)
 		{
 			result = true;
 		}
@@ -218,19 +218,19 @@ public class HeadPanelManager : MonoBehaviour
 		{
 			if (this.IsHaveSameSceneBuff(buff.BuffName) == null)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate(this.SceneBuffItem) as GameObject;
-				gameObject.transform.parent = this.SceneBuffGrid.transform;
-				gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-				gameObject.transform.localPosition = this.SceneBuffGrid.transform.localPosition;
-				gameObject.GetComponent<SceneBuffItem>().Init(buff);
-				base.StartCoroutine(gameObject.GetComponent<SceneBuffItem>().PlayAnima());
-				this.BaseBuffList.Add(gameObject.GetComponent<SceneBuffItem>());
+				GameObject buffObject = UnityEngine.Object.Instantiate(this.sceneBuffPrefab);
+				buffObject.transform.parent = this.SceneBuffGrid.transform;
+				buffObject.transform.localScale = new Vector3(1f, 1f, 1f);
+				buffObject.transform.localPosition = this.SceneBuffGrid.transform.localPosition;
+				buffObject.GetComponent<SceneBuffItem>().Init(buff);
+				StartCoroutine(buffObject.GetComponent<SceneBuffItem>().PlayAnima());
+				this.BaseBuffList.Add(buffObject.GetComponent<SceneBuffItem>());
 				this.SceneBuffGrid.repositionNow = true;
 				CombatLogic.getInstance().AnalysisSceenBuff_Scene(buff, false);
 				return true;
 			}
-			UnityEngine.Debug.Log("具有相同的buff" + buff.BuffName);
-			base.StartCoroutine(PanelManager.getInstance().ShowWarning("具有相同的buff", 0f, 0f));
+			Debug.Log("具有相同的buff" + buff.BuffName);
+			StartCoroutine(PanelManager.getInstance().ShowWarning("具有相同的buff", 0f, 0f));
 			return false;
 		}
 		else
@@ -264,12 +264,12 @@ public class HeadPanelManager : MonoBehaviour
 	/// </summary>
 	public void InitSceneBuff(SceneBuff buff)
 	{
-		GameObject gameObject = UnityEngine.Object.Instantiate(this.SceneBuffItem) as GameObject;
-		gameObject.transform.parent = this.SceneBuffGrid.transform;
-		gameObject.transform.localScale = new Vector3(1f, 1f, 1f);
-		gameObject.transform.localPosition = this.SceneBuffGrid.transform.localPosition;
-		gameObject.GetComponent<SceneBuffItem>().Init(buff);
-		this.BaseBuffList.Add(gameObject.GetComponent<SceneBuffItem>());
+		GameObject buffObject = UnityEngine.Object.Instantiate(this.sceneBuffPrefab);
+		buffObject.transform.parent = this.SceneBuffGrid.transform;
+		buffObject.transform.localScale = new Vector3(1f, 1f, 1f);
+		buffObject.transform.localPosition = this.SceneBuffGrid.transform.localPosition;
+		buffObject.GetComponent<SceneBuffItem>().Init(buff);
+		this.BaseBuffList.Add(buffObject.GetComponent<SceneBuffItem>());
 		this.SceneBuffGrid.repositionNow = true;
 		CombatLogic.getInstance().AnalysisSceenBuff_Scene(buff, true);
 	}
@@ -319,7 +319,7 @@ public class HeadPanelManager : MonoBehaviour
 		{
 			return true;
 		}
-		base.StartCoroutine(PanelManager.getInstance().ShowWarning("金币不足！", 0f, 0f));
+		StartCoroutine(PanelManager.getInstance().ShowWarning("金币不足！", 0f, 0f));
 		return false;
 	}
 
@@ -333,14 +333,14 @@ public class HeadPanelManager : MonoBehaviour
 			this.AddMoney(-value);
 			return true;
 		}
-		base.StartCoroutine(PanelManager.getInstance().ShowWarning("金币不足！", 0f, 0f));
+		StartCoroutine(PanelManager.getInstance().ShowWarning("金币不足！", 0f, 0f));
 		return false;
 	}
 
-	public void InitLabel(int a, int b)
+	public void InitLabel(int nowHP, int maxHP)
 	{
-		this.now = a;
-		this.max = b;
+		this.now = nowHP;
+		this.max = maxHP;
 		this.ChangeBar();
 	}
 
@@ -368,8 +368,8 @@ public class HeadPanelManager : MonoBehaviour
 	/// </summary>
 	public bool IsHaveHalfHP(float value)
 	{
-		float num = value / 100f * (float)this.max;
-		return (float)this.now > num;
+		float threshold = value / 100f * this.max;
+		return this.now > threshold;
 	}
 
 	/// <summary>
@@ -383,7 +383,7 @@ public class HeadPanelManager : MonoBehaviour
 		}
 		else
 		{
-			this.AddNowHP(ToolClass.getInstance().GetInt((float)this.max * 0.7f));
+			this.AddNowHP(ToolClass.getInstance().GetInt(this.max * 0.7f));
 		}
 	}
 

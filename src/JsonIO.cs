@@ -185,7 +185,7 @@ public class JsonIO
     /// </summary>
     public static List<TaskItemInformation> TaskItemInformationList(string configData)
     {
-        List<TaskItemInformation> dic = new List<TaskItemInformation>();
+        List<TaskItemInformation> tasks = new List<TaskItemInformation>();
 
         JsonObject parsedObj = (JsonObject)SimpleJson.SimpleJson.DeserializeObject(configData);
 
@@ -199,10 +199,10 @@ public class JsonIO
             task.Head = GetStringKeyValue(j_obj, "Head");
             task.Text = GetStringKeyValue(j_obj, "Text");
             task.IsPass = false;
-            dic.Add(task);
+            tasks.Add(task);
         }
 
-        return dic;
+        return tasks;
     }
 
     /// <summary>
@@ -402,23 +402,23 @@ public class JsonIO
         foreach (KeyValuePair<string, object> kv in parsedObj)
         {
             JsonObject j_obj = (JsonObject)kv.Value;
-            BattelBuff att = new BattelBuff();
-            att.BuffCode = kv.Key;
-            att.BuffName = GetStringKeyValue(j_obj, "BuffName");
-            att.UpgradeBuffName = GetStringKeyValue(j_obj, "UpgradeBuffName");
-            att.Introduce = GetStringKeyValue(j_obj, "Introduce");
-            att.UpgradeIntroduce = GetStringKeyValue(j_obj, "UpgradeIntroduce");
-            att.OrdinaryValue = GetFloatKeyValue(j_obj, "OrdinaryValue");
-            att.UpgradeValue = GetFloatKeyValue(j_obj, "UpgradeValue");
-            att.TongJi = GetStringKeyValue(j_obj, "TongJi");
-            att.ImageStr = GetStringKeyValue(j_obj, "ImageStr");
-            att.AllBatell = GetBoolKeyValue(j_obj, "AllBatell");
-            att.RoundUnit = GetStringKeyValue(j_obj, "RoundUnit");
-            att.time = 0;
-            att.value = 0;
-            att.NowLevel = 0;
-            result.Add(att.BuffCode, att);
-            dic.Add(att.BuffName, att.BuffCode);
+            BattelBuff buff = new BattelBuff();
+            buff.BuffCode = kv.Key;
+            buff.BuffName = GetStringKeyValue(j_obj, "BuffName");
+            buff.UpgradeBuffName = GetStringKeyValue(j_obj, "UpgradeBuffName");
+            buff.Introduce = GetStringKeyValue(j_obj, "Introduce");
+            buff.UpgradeIntroduce = GetStringKeyValue(j_obj, "UpgradeIntroduce");
+            buff.OrdinaryValue = GetFloatKeyValue(j_obj, "OrdinaryValue");
+            buff.UpgradeValue = GetFloatKeyValue(j_obj, "UpgradeValue");
+            buff.TongJi = GetStringKeyValue(j_obj, "TongJi");
+            buff.ImageStr = GetStringKeyValue(j_obj, "ImageStr");
+            buff.AllBatell = GetBoolKeyValue(j_obj, "AllBatell");
+            buff.RoundUnit = GetStringKeyValue(j_obj, "RoundUnit");
+            buff.time = 0;
+            buff.value = 0;
+            buff.NowLevel = 0;
+            result.Add(buff.BuffCode, buff);
+            dic.Add(buff.BuffName, buff.BuffCode);
         }
 
         return result;

@@ -54,21 +54,21 @@ public class MainEventPanel : MonoBehaviour
     /// </summary>
     public void HideGuaiwu()
     {
-        List<ItemInformation> list;
+        List<ItemInformation> savedItems;
         try
         {
-            list = MoveManager.getInstance().GetSaveList();
+            savedItems = MoveManager.getInstance().GetSaveList();
         }
         catch (Exception)
         {
             // 读档时宝物先于地图载入，此时还没有地图
             return;
         }
-        for (int i = 0; i < list.Count; i++)
+        for (int i = 0; i < savedItems.Count; i++)
         {
-            if (list[i].ItemType == ItemType.Monster)
+            if (savedItems[i].ItemType == ItemType.Monster)
             {
-                StartCoroutine(ItemManager.getInstance().ItemGoToRount(MoveManager.getInstance().GetObjs(list[i].x, list[i].y)));
+                StartCoroutine(ItemManager.getInstance().ItemGoToRount(MoveManager.getInstance().GetObjs(savedItems[i].x, savedItems[i].y)));
             }
         }
     }
@@ -427,24 +427,24 @@ public class MainEventPanel : MonoBehaviour
         }
     }
 
-    public void SetCardQuFaType(string type, int a, int b)
+    public void SetCardQuFaType(string type, int ordinaryValue, int upgradeValue)
     {
         gongfaquanfa.QuanFaType = type;
-        gongfaquanfa.QuanFaOrdinaryValue = a;
-        gongfaquanfa.QuanFaUpgradeValue = b;
+        gongfaquanfa.QuanFaOrdinaryValue = ordinaryValue;
+        gongfaquanfa.QuanFaUpgradeValue = upgradeValue;
     }
 
-    public void SetZhuTi_1(string type, int a, int b)
+    public void SetZhuTi_1(string type, int ordinaryValue, int upgradeValue)
     {
         gongfaquanfa.Zhuti = type;
-        gongfacard.OrdinaryValue = a;
-        gongfacard.UpgradeValue = b;
+        gongfacard.OrdinaryValue = ordinaryValue;
+        gongfacard.UpgradeValue = upgradeValue;
     }
 
-    public void SetZhuTi_2(string type, int a, int b)
+    public void SetZhuTi_2(string type, int ordinaryValue, int upgradeValue)
     {
-        gongfacard.OrdinaryBuff = type + "," + a;
-        gongfacard.UpgradeBuff = type + "," + b;
+        gongfacard.OrdinaryBuff = type + "," + ordinaryValue;
+        gongfacard.UpgradeBuff = type + "," + upgradeValue;
     }
 
     public GameObject XiaoTiShiPanel;   //小提示面板

@@ -31,41 +31,41 @@ public class MenuCardShow : ShowCardItem {
 	public void TiShiInit()
 	{
 		
-		string[] Keyword1 = information.Keyword.Split(',');
+		string[] keywords = information.Keyword.Split(',');
 		
-		System.Collections.Generic.List<string> list = new System.Collections.Generic.List<string>();
-		System.Collections.Generic.List<string> list1 = new System.Collections.Generic.List<string>();
+		System.Collections.Generic.List<string> heads = new System.Collections.Generic.List<string>();
+		System.Collections.Generic.List<string> texts = new System.Collections.Generic.List<string>();
 		
-		for(int i=0;i<Keyword1.Length;i++)
-		{	if (Keyword1[i] != string.Empty)
+		for(int i=0;i<keywords.Length;i++)
+		{	if (keywords[i] != string.Empty)
 			{
-				BattelBuff battelBuff = GlobalDic.getInstance().GetBattelBuffByName(Keyword1[i]);
+				BattelBuff battelBuff = GlobalDic.getInstance().GetBattelBuffByName(keywords[i]);
 				if(battelBuff!=null)
 				{
-					list.Add(Keyword1[i]);
+					heads.Add(keywords[i]);
 					if(battelBuff.NowLevel == 0)
 					{
-						list1.Add(battelBuff.Introduce);
+						texts.Add(battelBuff.Introduce);
 					}
 					else
 					{
-						list1.Add(battelBuff.UpgradeIntroduce);
+						texts.Add(battelBuff.UpgradeIntroduce);
 					}
 					
 					
 				}
-				WordKey wordBuff = GlobalDic.getInstance().GetWordKeyDicByName(Keyword1[i]);
+				WordKey wordBuff = GlobalDic.getInstance().GetWordKeyDicByName(keywords[i]);
 				if(wordBuff!=null)
 				{
-					list.Add(Keyword1[i]);
-					list1.Add(wordBuff.Introduce);
+					heads.Add(keywords[i]);
+					texts.Add(wordBuff.Introduce);
 				}
 			}
 		}
-		if(list.Count>0)
+		if(heads.Count>0)
 		{
-			Head=list.ToArray();
-			Text=list1.ToArray();
+			Head=heads.ToArray();
+			Text=texts.ToArray();
 		}
 		
 	}	

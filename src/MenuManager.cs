@@ -187,7 +187,7 @@ public class MenuManager : MonoBehaviour {
 
 	//实例化item
 	private void InitItemCard(BattelCard card, UIGrid grid){
-		GameObject go = Instantiate (carditem) as GameObject;
+		GameObject go = Instantiate (carditem);
 		go.transform.parent = grid.transform;
 		// Every entry is shrunk to 0.8 scale so it fits the browse grid.
 		go.transform.localScale = new Vector3 (0.8f, 0.8f, 1f);
@@ -195,23 +195,23 @@ public class MenuManager : MonoBehaviour {
 	}
 //---------------------以下是框的显示按钮----------------------
 	//显示的控制方法
-	private void ChooseCardShow(bool a, bool b, bool c, bool d){
-		if(a){
+	private void ChooseCardShow(bool tian, bool di, bool xuan, bool huang){
+		if(tian){
 			Card_Tian.SetActive(true);
 		}else{
 			Card_Tian.SetActive(false);
 		}
-		if(b){
+		if(di){
 			Card_Di.SetActive(true);
 		}else{
 			Card_Di.SetActive(false);
 		}
-		if(c){
+		if(xuan){
 			Card_Xuan.SetActive(true);
 		}else{
 			Card_Xuan.SetActive(false);
 		}
-		if(d){
+		if(huang){
 			Card_Huang.SetActive(true);
 		}else{
 			Card_Huang.SetActive(false);
@@ -334,30 +334,30 @@ public class MenuManager : MonoBehaviour {
 	
 	//实例化item
 	public void InitItemCard(SceneBuff buff, UIGrid grid){
-		GameObject go = Instantiate (scenebuffitem) as GameObject;
+		GameObject go = Instantiate (scenebuffitem);
 		go.transform.parent = grid.transform;
 		go.transform.localScale = new Vector3 (0.8f, 0.8f, 1f);
 		go.GetComponent<MenuSceneBuffShow> ().Init (buff);
 	}
 //---------------------以下是框的显示按钮----------------------
 	//显示的控制方法
-	private void ChooseScenebuffShow(bool a, bool b, bool c, bool d){
-		if(a){
+	private void ChooseScenebuffShow(bool tian, bool di, bool xuan, bool huang){
+		if(tian){
 			SceneBuff_Tian.SetActive(true);
 		}else{
 			SceneBuff_Tian.SetActive(false);
 		}
-		if(b){
+		if(di){
 			SceneBuff_Di.SetActive(true);
 		}else{
 			SceneBuff_Di.SetActive(false);
 		}
-		if(c){
+		if(xuan){
 			SceneBuff_Xuan.SetActive(true);
 		}else{
 			SceneBuff_Xuan.SetActive(false);
 		}
-		if(d){
+		if(huang){
 			SceneBuff_Huang.SetActive(true);
 		}else{
 			SceneBuff_Huang.SetActive(false);
@@ -389,18 +389,18 @@ public class MenuManager : MonoBehaviour {
 	//初始化道具
 	public void InitAllProp(){
 		Dictionary<int, PropItemData> all = GlobalDic.getInstance ().GetPropItemDataDic();
-		foreach(PropItemData buff in all.Values){
-			if(buff.Quality == "putong"){
-				InitItemCard(buff, PropGrid);
+		foreach(PropItemData prop in all.Values){
+			if(prop.Quality == "putong"){
+				InitItemCard(prop, PropGrid);
 			}
-			if(buff.Quality == "youxiu"){
-				InitItemCard(buff, PropGrid);
+			if(prop.Quality == "youxiu"){
+				InitItemCard(prop, PropGrid);
 			}
-			if(buff.Quality== "shishi"){
-				InitItemCard(buff, PropGrid);
+			if(prop.Quality== "shishi"){
+				InitItemCard(prop, PropGrid);
 			}
-			if(buff.Quality == "chuanshuo"){
-				InitItemCard(buff, PropGrid);
+			if(prop.Quality == "chuanshuo"){
+				InitItemCard(prop, PropGrid);
 			}
 		}
 		// This switches the scene buff frames, not the item panel.
@@ -408,11 +408,11 @@ public class MenuManager : MonoBehaviour {
 	}
 	
 	//实例化item
-	public void InitItemCard(PropItemData buff, UIGrid grid){
-		GameObject go = Instantiate (propitem) as GameObject;
+	public void InitItemCard(PropItemData prop, UIGrid grid){
+		GameObject go = Instantiate (propitem);
 		go.transform.parent = grid.transform;
 		go.transform.localScale = new Vector3 (0.8f, 0.8f, 1f);
-		go.GetComponent<MenuPropItemShow> ().Init (buff);
+		go.GetComponent<MenuPropItemShow> ().Init (prop);
 	}
 
 	//显示道具面板

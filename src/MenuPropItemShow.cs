@@ -9,11 +9,11 @@ public class MenuPropItemShow : MonoBehaviour {
 
 	private PropItemData information;
 
-	public void Init(PropItemData buff)
+	public void Init(PropItemData prop)
 	{
-		information=buff;
-		name.text = buff.Name;
-		image.spriteName = buff.ImageStr;
+		information=prop;
+		name.text = prop.Name;
+		image.spriteName = prop.ImageStr;
 		// Sprites whose name contains "_" are sized 84, others 90.
 		if(image.spriteName.Contains("_"))
 		{
@@ -25,7 +25,7 @@ public class MenuPropItemShow : MonoBehaviour {
 			image.height=90;
 		}
 		// Frame and label are coloured by Quality.
-		HeadPanelManager.getInstance().ChangeColor(buff.Quality,name,kuang);
+		HeadPanelManager.getInstance().ChangeColor(prop.Quality,name,kuang);
 	}
 
 	public void ShowItem()

@@ -8,7 +8,7 @@ public class MiJiItem : MonoBehaviour
 
 	private string code = string.Empty;
 
-	private string name = string.Empty;
+	private string entryName = string.Empty;
 
 	/// <summary>
 	/// The step decides which follow-up step ChooseType opens, so it must be one of 1, 3 or 5 for
@@ -18,8 +18,8 @@ public class MiJiItem : MonoBehaviour
 	{
 		this.step = ste;
 		this.code = c;
-		this.name = n;
-		this.label.text = index + "." + this.name;
+		this.entryName = n;
+		this.label.text = index + "." + this.entryName;
 	}
 
 	/// <summary>
@@ -29,15 +29,15 @@ public class MiJiItem : MonoBehaviour
 	{
 		if (this.step == 1)
 		{
-			MainEventPanel.getInstance().InitStep(2, this.name);
+			MainEventPanel.getInstance().InitStep(2, this.entryName);
 		}
 		if (this.step == 3)
 		{
-			MainEventPanel.getInstance().InitStep(4, this.name);
+			MainEventPanel.getInstance().InitStep(4, this.entryName);
 		}
 		if (this.step == 5)
 		{
-			MainEventPanel.getInstance().InitStep(6, this.name);
+			MainEventPanel.getInstance().InitStep(6, this.entryName);
 		}
 	}
 }

@@ -81,70 +81,70 @@ public class PanelManager : MonoBehaviour
     /// <summary>
     /// 显示Buff
     /// </summary>
-    /// <param name="move">moveX</param>
-    /// <param name="GetBuffList"></param>
-    public void Showbuffgrid(float move, List<BattelBuffItem> GetBuffList)
+    /// <param name="x">moveX</param>
+    /// <param name="buffs"></param>
+    public void Showbuffgrid(float x, List<BattelBuffItem> buffs)
     {
         // A second show call while the grid is up does nothing until Hidebuffgrid clears isshow.
         // An empty buff list leaves isshow false and the grid hidden.
         if (!isshow)
         {
-            if (0 < GetBuffList.Count)
+            if (0 < buffs.Count)
             {
-                buffgrid.gameObject.transform.localPosition = new Vector3(move, 0, 0);
+                buffgrid.transform.localPosition = new Vector3(x, 0, 0);
                 isshow = true;
            
                 // Every pooled row is hidden first, so rows left from an earlier, longer list stay
-                // hidden. Only the first GetBuffList.Count rows are reused, so KeyWordsItemlist
+                // hidden. Only the first buffs.Count rows are reused, so KeyWordsItemlist
                 // must hold at least as many items as the fighter can have buffs.
                 for (int i = 0; i < KeyWordsItemlist.Count; i++)
                 {
                     KeyWordsItemlist[i].gameObject.SetActive(false);
                 }
                 buffgrid.SetActive(true);
-                for (int i = 0; i < GetBuffList.Count; i++)
+                for (int i = 0; i < buffs.Count; i++)
                 {
                     string timestr = string.Empty;
-                    if (GetBuffList[i].GetItem().AllBatell)
+                    if (buffs[i].GetItem().AllBatell)
                     {
                         // At NowLevel 1 the "Liliang" buff shows three times its value. With value
                         // 2 the suffix reads ",共6点".
-                        if (GetBuffList[i].GetItem().BuffCode == "Liliang" && GetBuffList[i].GetItem().NowLevel == 1)
+                        if (buffs[i].GetItem().BuffCode == "Liliang" && buffs[i].GetItem().NowLevel == 1)
                         {
-                            timestr = ",共" + GetBuffList[i].GetItem().value * 3 + "点";
+                            timestr = ",共" + buffs[i].GetItem().value * 3 + "点";
                         }
                         else
                         {
                             // Battle-long buffs with a non-empty TongJi get no suffix, only the
                             // introduce text.
-                            if (GetBuffList[i].GetItem().TongJi == string.Empty)
+                            if (buffs[i].GetItem().TongJi == string.Empty)
                             {
-                                timestr = ",共" + GetBuffList[i].GetItem().value + "点";
+                                timestr = ",共" + buffs[i].GetItem().value + "点";
                             }
                         }
                     }
-                    else if (GetBuffList[i].GetItem().BuffCode == "HuoLi" || GetBuffList[i].GetItem().BuffCode=="JiZhi")
+                    else if (buffs[i].GetItem().BuffCode == "HuoLi" || buffs[i].GetItem().BuffCode=="JiZhi")
                     {
-                        timestr = ",共" + GetBuffList[i].GetItem().time + "点";
+                        timestr = ",共" + buffs[i].GetItem().time + "点";
                     }
-                    else if (GetBuffList[i].GetItem().BuffCode == "ShenSheng" || GetBuffList[i].GetItem().BuffCode == "BiXie")
+                    else if (buffs[i].GetItem().BuffCode == "ShenSheng" || buffs[i].GetItem().BuffCode == "BiXie")
                     {
-                        timestr = ",共" + GetBuffList[i].GetItem().time + "次";
+                        timestr = ",共" + buffs[i].GetItem().time + "次";
                     }
                     else
                     {
-                        timestr = ",持续" + GetBuffList[i].GetItem().time + "回合";
+                        timestr = ",持续" + buffs[i].GetItem().time + "回合";
                     }
                    
                     // Level 1 selects the upgraded name and text. Any other level shows the base
                     // ones.
-                    if (GetBuffList[i].GetItem().NowLevel == 1)
+                    if (buffs[i].GetItem().NowLevel == 1)
                     {
-                        KeyWordsItemlist[i].Show(GetBuffList[i].GetItem().UpgradeBuffName, GetBuffList[i].GetItem().UpgradeIntroduce  + timestr, GetBuffList[i].GetItem().ImageStr);
+                        KeyWordsItemlist[i].Show(buffs[i].GetItem().UpgradeBuffName, buffs[i].GetItem().UpgradeIntroduce  + timestr, buffs[i].GetItem().ImageStr);
                     }
                     else
                     {
-                        KeyWordsItemlist[i].Show(GetBuffList[i].GetItem().BuffName, GetBuffList[i].GetItem().Introduce + timestr, GetBuffList[i].GetItem().ImageStr);
+                        KeyWordsItemlist[i].Show(buffs[i].GetItem().BuffName, buffs[i].GetItem().Introduce + timestr, buffs[i].GetItem().ImageStr);
                     }
   
                     KeyWordsItemlist[i].gameObject.SetActive(true);
@@ -245,11 +245,11 @@ public class PanelManager : MonoBehaviour
     }
     public void HideIcon()
     {
-        MonsterIntention.transform.gameObject.SetActive(false);
+        MonsterIntention.gameObject.SetActive(false);
     }
     public void ShowIcon()
     {
-        this.MonsterIntention.transform.gameObject.SetActive(true);
+        this.MonsterIntention.gameObject.SetActive(true);
         // Only the first monster's intent is shown, so GetAllMonster must be non-empty here.
         this.MonsterIntention.Init(BattelManager.getInstance().GetAllMonster()[0]);
     }
@@ -430,28 +430,28 @@ public class PanelManager : MonoBehaviour
         SceneBuffPromptBox.SetActive(false);
     }
 
-    public void ShowCardPromptBox(BattelCard date)
+    public void ShowCardPromptBox(BattelCard card)
     {
-        CardPromptBox.transform.gameObject.SetActive(true);
-        this.CardPromptBox.Init(date);
+        CardPromptBox.gameObject.SetActive(true);
+        this.CardPromptBox.Init(card);
     }
 
     public void HideCardPromptBox()
     {
-        CardPromptBox.transform.gameObject.SetActive(false);
+        CardPromptBox.gameObject.SetActive(false);
     }
 
 
     public void ShowPropPromptBox(PropItemData data)
     {
-        PropPromptBox.transform.gameObject.SetActive(true);
+        PropPromptBox.SetActive(true);
         Prop_introduce.text = data.Introduce;
         Prop_image.spriteName = data.ImageStr;
         HeadPanelManager.getInstance().ChangeColorName(data.Quality, data.Name, Prop_name, false, null);
     }
     public void HidePropPromptBox()
     {
-        PropPromptBox.transform.gameObject.SetActive(false);
+        PropPromptBox.SetActive(false);
     }
     /// <summary>
     /// 显示层数

@@ -99,7 +99,7 @@ public class SaveManager : MonoBehaviour
         p.CengShu = MainSceneManager.getInstance().GetCengshu();
         p.ChooseHero = MainSceneManager.getInstance().GetHeroId();
         p.PropList = PropPanelManager.getInstance().GetPropList();
-        List<BattelCard> list = new List<BattelCard>();
+        List<BattelCard> ziChuangCards = new List<BattelCard>();
         for (int i = 0; i < CardManager.getInstance().GetAllCard().Count; i++)
         {
             // Cards whose code holds these markers are saved as full clones; all others are saved
@@ -107,14 +107,14 @@ public class SaveManager : MonoBehaviour
             if (CardManager.getInstance().GetAllCard()[i].CardCode.Contains("zichuang") || CardManager.getInstance().GetAllCard()[i].CardCode.Contains("zhuxianyin"))
             {
                 //直接保存到自创卡牌不然再次加载卡牌默认为之前的值
-                list.Add(CardManager.getInstance().GetAllCard()[i].Clone());
+                ziChuangCards.Add(CardManager.getInstance().GetAllCard()[i].Clone());
             }
             else
             {
                 p.CardList += (CardManager.getInstance().GetAllCard()[i].CardID + "*1*" + CardManager.getInstance().GetAllCard()[i].NowLimit + "_");
             }
         }
-        p.ZiChuangList = list;
+        p.ZiChuangList = ziChuangCards;
         p.SceneBuff = HeadPanelManager.getInstance().GetSceneBuffSaveList();
         // The skill manager may replace the progress object, so the result must be reassigned
         // before it is stored.

@@ -36,12 +36,12 @@ public class TaskManager : MonoBehaviour {
 	{
 		for(int i = 0; i < TaskItemList.Count; i ++)
 		{
-			GameObject TaskItem = (GameObject)Instantiate(TaskItemPrefab);
-			TaskItem.transform.parent = Grid.transform;
+			GameObject taskItemObject = Instantiate(TaskItemPrefab);
+			taskItemObject.transform.parent = Grid.transform;
 			// Resets scale after reparenting so the item is not scaled by the grid's transform.
-			TaskItem.transform.localScale = new Vector3(1,1,1);
-			TaskItem.GetComponent<TaskItem>().Init(TaskItemList[i]);
-			list.Add(TaskItem.GetComponent<TaskItem>());
+			taskItemObject.transform.localScale = new Vector3(1,1,1);
+			taskItemObject.GetComponent<TaskItem>().Init(TaskItemList[i]);
+			list.Add(taskItemObject.GetComponent<TaskItem>());
 		}
 	}
 	
