@@ -77,18 +77,18 @@ public class BuffProShop : MonoBehaviour
 
         this.information.XiLi = 0;
 
-        bool show = false;
+        bool raisePrices = false;
         // When hero option 1 is active, prices are raised: buffs by 1.3x and props by 1.25x. For
         // example, a prop priced 100 sells for GetInt(125).
-        show = ChooseHeroPanel.getInstance().IsActive(1);
-        this.InitScenebuff(show);
+        raisePrices = ChooseHeroPanel.getInstance().IsActive(1);
+        this.InitScenebuff(raisePrices);
 
         for (int i = 0; i < 4; i++)
         {
             PropItemData data = GlobalDic.getInstance().PropItemDataDicByCode(RandomManager.getInstance().GetProp(0, 2));
 
             this.information.proplist.Add(data);
-            if (show)
+            if (raisePrices)
                 this.information.moneylist.Add(ToolClass.getInstance().GetInt(data.PropMoney * 1.25f));
             else
                 this.information.moneylist.Add(data.PropMoney);

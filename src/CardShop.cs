@@ -165,7 +165,7 @@ public class CardShop : MonoBehaviour
     /// </summary>
     public void ShowTiShi()
     {
-        string[] s = information.GetInformation().card.Keyword.Split(new char[] { ',' });
+        string[] s = information.GetInformation().card.Keyword.Split(',');
 
         List<string> lisk = new List<string>();
         List<string> lisv = new List<string>();

@@ -104,12 +104,12 @@ public class CityEventPanel : MonoBehaviour
         // RandomRange appears to use an exclusive upper bound, which fits the 1 to 100 comment at
         // InitProp, so this gives 4-5 plain stones and 3-4 five-colour stones, then always 2 and 1
         // of the rarer kinds.
-        int num = RandomManager.getInstance().RandomRange(4, 6);
-        int num1 = RandomManager.getInstance().RandomRange(3, 5);
-        int num2 = 2;
-        int num3 = 1;
+        int putongCount = RandomManager.getInstance().RandomRange(4, 6);
+        int wucaiCount = RandomManager.getInstance().RandomRange(3, 5);
+        int zhenguanCount = 2;
+        int bumieCount = 1;
 
-        for (int i = 0; i < num; i++)
+        for (int i = 0; i < putongCount; i++)
         {
             YuanShi yuan = GlobalDic.getInstance().YuanShiDicByName("普通时空石");
             this.GetYuanShiRandom(yuan, "putong");
@@ -118,20 +118,20 @@ public class CityEventPanel : MonoBehaviour
             list.Add(yuan);
         }
 
-        for (int i = 0; i < num1; i++)
+        for (int i = 0; i < wucaiCount; i++)
         {
             YuanShi yuan = GlobalDic.getInstance().YuanShiDicByName("五彩时空石");
             this.GetYuanShiRandom(yuan, "wucai");
             list.Add(yuan);
         }
-        for (int i = 0; i < num2; i++)
+        for (int i = 0; i < zhenguanCount; i++)
         {
             YuanShi yuan = GlobalDic.getInstance().YuanShiDicByName("镇馆时空石");
             this.GetYuanShiRandom(yuan, "zhenguan");
 
             list.Add(yuan);
         }
-        for (int i = 0; i < num3; i++)
+        for (int i = 0; i < bumieCount; i++)
         {
             YuanShi yuan = GlobalDic.getInstance().YuanShiDicByName("不灭时空石");
             this.GetYuanShiRandom(yuan, "bumie");
@@ -173,8 +173,8 @@ public class CityEventPanel : MonoBehaviour
         for (int i = 0; i < 8; i++)
         {
             ShopCardItem item = new ShopCardItem();
-            int num = RandomManager.getInstance().RandomRange(1, 101);
-            if (num <= shengji)
+            int roll = RandomManager.getInstance().RandomRange(1, 101);
+            if (roll <= shengji)
             {
                 item.card = GlobalDic.getInstance().GetBattelCardByCode(RandomManager.getInstance().GetBattelCard(0, 2)).AddNowLevel();
                 item.card.CardMoney += 20;
@@ -305,23 +305,23 @@ public class CityEventPanel : MonoBehaviour
     /// </summary>
     private void InitProp(YuanShiRandom rande, YuanShi item)
     {
-        int num = RandomManager.getInstance().RandomRange(1, 101);//获取一个1到100之间的数
+        int roll = RandomManager.getInstance().RandomRange(1, 101);//获取一个1到100之间的数
 
-        if (num <= rande.putong)
+        if (roll <= rande.putong)
         {
             InitProp_1(item, 1);
         }
 
-        if (num <= (rande.putong + rande.youxiu) && num > rande.putong)
+        if (roll <= (rande.putong + rande.youxiu) && roll > rande.putong)
         {
             InitProp_1(item, 2);
         }
-        if (num <= (rande.putong + rande.youxiu + rande.shishi) && num > (rande.putong + rande.youxiu))
+        if (roll <= (rande.putong + rande.youxiu + rande.shishi) && roll > (rande.putong + rande.youxiu))
         {
             InitProp_1(item, 3);
         }
 
-        if (num > (rande.putong + rande.youxiu + rande.shishi))
+        if (roll > (rande.putong + rande.youxiu + rande.shishi))
         {
             InitProp_1(item, 4);
         }
@@ -333,14 +333,14 @@ public class CityEventPanel : MonoBehaviour
     /// </summary>
     private void InitProp_1(YuanShi item, int type)
     {
-        int num = RandomManager.getInstance().RandomRange(1, 41);
+        int roll = RandomManager.getInstance().RandomRange(1, 41);
 
-        if (num <= 15)
+        if (roll <= 15)
         {
             item.GoodsType = "宝物";
             item.Goods = RandomManager.getInstance().GetScenebuff(type, 1);
         }
-        else if (num > 25)
+        else if (roll > 25)
         {
             item.GoodsType = "卡牌";
             item.Goods = RandomManager.getInstance().GetBattelCard(type, 1);

@@ -82,7 +82,7 @@ public class ShopPropItem : MonoBehaviour
 			{
 				// The discount shows 70% of the price, e.g. 100 gives GetInt(70.0). Only the label
 				// changes; mo keeps the full price that Choose passes on.
-				this.money.text = ToolClass.getInstance().GetInt((float)mone * 0.7f).ToString();
+				this.money.text = ToolClass.getInstance().GetInt(mone * 0.7f).ToString();
 			}
 			else
 			{

@@ -42,7 +42,7 @@ public class YuanShiPanelManager : MonoBehaviour {
         }
         for (int i = 0; i < list.Count;i++ )
         {
-            GameObject item= (GameObject)Instantiate(yuanshiitem);
+            GameObject item= Instantiate(yuanshiitem);
             item.transform.parent = grid.transform;
             item.transform.localScale = new Vector3(1, 1, 1);
             item.GetComponent<YuanShiItem>().Init(list[i]);
