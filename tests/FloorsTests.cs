@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>[Floors and saves]: a boss leads to the next floor, the floor-3 boss ends the run, a saved run continues.</summary>
+/// <summary>A boss leads to the next floor, the floor-3 boss ends the run, a saved run continues.</summary>
 public class FloorsTests
 {
     private static string NewRun(int tier = 0)

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>[Items, relics, rewards]: items, relics, a won battle's rewards.</summary>
+/// <summary>Items, relics, a won battle's rewards.</summary>
 public class ItemsTests
 {
     private static PropPanelManager Props => PropPanelManager.getInstance();

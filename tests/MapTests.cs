@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>[Map]: click a tile, find the path, walk it, and the tile reached starts its event.</summary>
+/// <summary>Click a tile, find the path, walk it, and the tile reached starts its event.</summary>
 public class MapTests
 {
     private static MoveManager ToMap()

@@ -5,7 +5,7 @@ using Xunit;
 
 public class MenuTests
 {
-    private static int Find<T>(Func<T, bool> match) where T : Component
+    private static int Index<T>(Func<T, bool> match) where T : Component
     {
         return Engine.ActiveComponents(typeof(T)).Cast<T>().ToList().FindIndex(c => match(c));
     }
@@ -19,7 +19,7 @@ public class MenuTests
     public void CodexShowsCardsRelicsAndItems()
     {
         Scene.Build();
-        int card = Find<MenuCardShow>(c => c.GetInformation().CardCode == "juexianyin");
+        int card = Index<MenuCardShow>(c => c.GetInformation().CardCode == "juexianyin");
         Scene.Run("MenuManager.ShowCardPanel_Show", "MenuManager.CardDiBtn", "MenuCardShow#" + card + ".ChooseCard");
         Assert.True(Menu.Card_Di.activeSelf);
         Assert.False(Menu.Card_Huang.activeSelf);
@@ -32,7 +32,7 @@ public class MenuTests
         Assert.False(Menu.IntroduceCardPanel.activeSelf);
         Assert.False(keys.Grid.activeSelf);
 
-        int relic = Find<MenuSceneBuffShow>(s => s.name.text == "名震江湖");
+        int relic = Index<MenuSceneBuffShow>(s => s.name.text == "名震江湖");
         Scene.Run("MenuManager.ShowSceneBuffPanel_Show", "MenuManager.ScenebuffDiBtn", "MenuSceneBuffShow#" + relic + ".ShowItem");
         Assert.True(Menu.SceneBuff_Di.activeSelf);
         Assert.Equal(new[] { "名震江湖", "mingzhenjianghu", "daoju-zi-83" }, new[] { Menu.head.text, Menu.image_scene.spriteName, Menu.kuang.spriteName });
@@ -40,7 +40,7 @@ public class MenuTests
         Scene.Run("MenuManager.HideBuffIntroducePanel");
         Assert.False(Menu.BuffIntroducePanel.activeSelf);
 
-        int prop = Find<MenuPropItemShow>(p => p.name.text == "聚灵丹");
+        int prop = Index<MenuPropItemShow>(p => p.name.text == "聚灵丹");
         Scene.Run("MenuManager.ShowPropShowPanel", "MenuPropItemShow#" + prop + ".ShowItem");
         Assert.Equal(new[] { "聚灵丹", "julingdan", "daoju-jin-84" }, new[] { Menu.head.text, Menu.image_prop.spriteName, Menu.kuang.spriteName });
         Assert.True(Menu.image_prop.gameObject.activeSelf);
@@ -53,11 +53,11 @@ public class MenuTests
     {
         Scene.Build();
         CardKeyPanel keys = Scene.Get<CardKeyPanel>();
-        Scene.Run("MenuCardShow#" + Find<MenuCardShow>(c => c.GetInformation().CardCode == "HeavyBlow") + ".ChooseCard");
+        Scene.Run("MenuCardShow#" + Index<MenuCardShow>(c => c.GetInformation().CardCode == "HeavyBlow") + ".ChooseCard");
         Assert.Equal("破绽", keys.Items[0].head.text);
         Assert.Equal("受到的伤害增加50%", keys.Items[0].content.text);
         Assert.False(keys.Items[1].gameObject.activeSelf);
-        Scene.Run("MenuManager.HideIntroduceCardPanel", "MenuCardShow#" + Find<MenuCardShow>(c => c.GetInformation().CardCode == "Attack") + ".ChooseCard");
+        Scene.Run("MenuManager.HideIntroduceCardPanel", "MenuCardShow#" + Index<MenuCardShow>(c => c.GetInformation().CardCode == "Attack") + ".ChooseCard");
         Assert.False(keys.Grid.activeSelf);
         Assert.True(Menu.IntroduceCardPanel.activeSelf);
     }

@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>[New run]: choose a hero and a tier, the starting village, leaving it for the first map.</summary>
+/// <summary>Choose a hero and a tier, the starting village, leaving it for the first map.</summary>
 public class NewRunTests
 {
     private static string Deck()
