@@ -20,7 +20,7 @@ public class BasicAttribute : MonoBehaviour {
 
     protected Animation m_anim;
 
-    private bool PlayAnimation = true;
+    private bool attackReady = true;
 
     private bool islive = true;
 
@@ -485,7 +485,7 @@ public class BasicAttribute : MonoBehaviour {
     /// <returns></returns>
     public bool IsCanPlay()
     {
-        if (PlayAnimation)
+        if (attackReady)
         {         
             return true;
         }
@@ -567,9 +567,9 @@ public class BasicAttribute : MonoBehaviour {
     {
         // The attack clip is not restarted while one is in flight. The hit time is still returned.
         // For modeltype 1 it is one third of the clip length, otherwise half.
-        if (PlayAnimation)
+        if (attackReady)
         {
-            PlayAnimation = false;
+            attackReady = false;
             PlayAnim(Anim_type.nattack);
             StartCoroutine(GotoWait(GetDuringTime(getAnimname(Anim_type.nattack))));
         }
@@ -597,7 +597,7 @@ public class BasicAttribute : MonoBehaviour {
             waitTime *= 0.5f;
         }
         yield return new WaitForSeconds(waitTime);
-        PlayAnimation = true;
+        attackReady = true;
         EndMove();
 
     }

@@ -421,14 +421,14 @@ public class Battel_Controller : MonoBehaviour {
     public UILabel num;
     public UISlider Progress;
     public SkinnedMeshRenderer mesh;
-    float beishu;
+    float startValue;
     float speed = 2;
     bool right;
     /// <summary>
     /// 播放血量
     /// </summary>
     public void Change_blood(float target,float value,bool speed) {
-        beishu = value;
+        startValue = value;
         if (speed)
         {
             this.speed = 3;
@@ -442,7 +442,7 @@ public class Battel_Controller : MonoBehaviour {
     }
     public void Change_Bar(float target, float value, bool speed)
     {
-        beishu = value;
+        startValue = value;
         if (speed)
         {
             this.speed = 3;
@@ -463,7 +463,7 @@ public class Battel_Controller : MonoBehaviour {
     public IEnumerator Bar_Change(float target)
     {
 
-        float current = beishu;
+        float current = startValue;
         float speed = this.speed;
         // Exact float equality seldom holds. The loop really ends on the overshoot checks, so if
         // the direction points away from target it never ends.
@@ -517,7 +517,7 @@ public class Battel_Controller : MonoBehaviour {
 
     public IEnumerator Blood_Change(float target) {
         float speed = this.speed;
-        float current = beishu;
+        float current = startValue;
         while (current != target) {
             float step=Time.deltaTime*speed;
             if (right)

@@ -260,21 +260,21 @@ public class CardManager : MonoBehaviour
     {
         BattelCard item = CombatLogic.getInstance().GetHandCard();
         string idStr = string.Empty;
-        int nubHanzi = 0;
+        int step = 0;
         if (item != null && item.QuanFa != null)
         {
             // The last character must be a digit or int.Parse throws. With no combo card idStr
             // stays empty, so Contains matches everything and the empty check below keeps the
             // next-step mark off.
             idStr = item.CardCode.Substring(0, item.CardCode.Length - 1);
-            nubHanzi = int.Parse(item.CardCode.Substring(item.CardCode.Length - 1, 1));
+            step = int.Parse(item.CardCode.Substring(item.CardCode.Length - 1, 1));
         }
 
         for (int i = 0; i < CardItemList.Count; i++)
         {
             if (CardItemList[i].GetInformation().CardCode.Contains(idStr))
             {
-                if (CardItemList[i].GetInformation().CardCode.EndsWith((nubHanzi + 1).ToString()) && idStr != string.Empty)
+                if (CardItemList[i].GetInformation().CardCode.EndsWith((step + 1).ToString()) && idStr != string.Empty)
                 {
                     CardItemList[i].ShowShanShuo(false);
                     continue;
@@ -296,14 +296,14 @@ public class CardManager : MonoBehaviour
         if (item.QuanFa != null)
         {
             string idStr = item.CardCode.Substring(0, item.CardCode.Length - 1);
-            int nubHanzi = int.Parse(item.CardCode.Substring(item.CardCode.Length - 1, 1));
+            int step = int.Parse(item.CardCode.Substring(item.CardCode.Length - 1, 1));
 
             for (int i = 0; i < CardItemList.Count; i++)
             {
                 if (CardItemList[i].GetInformation().CardCode.Contains(idStr))
                 {
                     int temp = int.Parse(CardItemList[i].GetInformation().CardCode.Substring(CardItemList[i].GetInformation().CardCode.Length - 1, 1));
-                    if (nubHanzi + 1 == temp)
+                    if (step + 1 == temp)
                     {
                         CardItemList[i].ShowShanShuo(false);
                     }

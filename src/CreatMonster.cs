@@ -72,14 +72,14 @@ public class CreatMonster : MonoBehaviour
     }
 
     /// <summary>
-    /// isclick blocks new clicks until the coroutine finishes its 0.05s delay, so two monsters
+    /// canClick is false from a click until the coroutine finishes its 0.05s delay, so two monsters
     /// can't be switched at once.
     /// </summary>
     public void NextMonster()
     {
-        if (isclick)
+        if (canClick)
         {
-            isclick = false;
+            canClick = false;
             index++;
             if (index >= ChooseMonster.Count)
                 index = 0;
@@ -88,7 +88,7 @@ public class CreatMonster : MonoBehaviour
 
     }
 
-    bool isclick = true;
+    bool canClick = true;
 
     /// <summary>
     /// Hides the previous monster, wrapping around to the last one when index is 0. The new one is
@@ -113,7 +113,7 @@ public class CreatMonster : MonoBehaviour
 
         ChooseMonster[index].gameObject.SetActive(true);
 
-        isclick = true;
+        canClick = true;
     }
 
     public void ChangeJifen()

@@ -117,8 +117,8 @@ public class MainSceneManager : MonoBehaviour
         /// <summary>
         /// 初始化人物形象
         /// </summary>
-        Attribute father = GlobalDic.getInstance().GetHeroAttributeByID(Pro.ChooseHero);
-        HeadPanelManager.getInstance().ChangeIamge(father.Image);
+        Attribute heroAttribute = GlobalDic.getInstance().GetHeroAttributeByID(Pro.ChooseHero);
+        HeadPanelManager.getInstance().ChangeIamge(heroAttribute.Image);
 
 
 
@@ -128,14 +128,14 @@ public class MainSceneManager : MonoBehaviour
         {
             if (ChooseHeroPanel.getInstance().IsActive(5))
             {
-                HeadPanelManager.getInstance().InitLabel(ToolClass.getInstance().GetInt(father.Max_hp * 0.75), ToolClass.getInstance().GetInt(father.Max_hp * 0.75));
+                HeadPanelManager.getInstance().InitLabel(ToolClass.getInstance().GetInt(heroAttribute.Max_hp * 0.75), ToolClass.getInstance().GetInt(heroAttribute.Max_hp * 0.75));
 
             }
             else
             {
-                HeadPanelManager.getInstance().InitLabel(father.Max_hp, father.Max_hp);
+                HeadPanelManager.getInstance().InitLabel(heroAttribute.Max_hp, heroAttribute.Max_hp);
             }
-            HeadPanelManager.getInstance().InitMoney(father.InitMoney);
+            HeadPanelManager.getInstance().InitMoney(heroAttribute.InitMoney);
         }
         else
         {

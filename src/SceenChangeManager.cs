@@ -13,7 +13,7 @@ public class SceenChangeManager : MonoBehaviour {
     public GameObject MenuPanel;
     public GameObject GroundTips;
 
-    private ItemType infromation;
+    private ItemType battleItemType;
 
     private bool ismain = true;  //表示当前视角是否在大地图
 
@@ -144,7 +144,7 @@ public class SceenChangeManager : MonoBehaviour {
     /// </summary>
     public ItemType GetRewardList()
     {
-        return infromation;
+        return battleItemType;
     }
 
     #region 当主角进入传送门战斗后
@@ -160,7 +160,7 @@ public class SceenChangeManager : MonoBehaviour {
             // Movement is banned before anything else so the hero cannot walk into another portal
             // during the 0.3 second wait.
             MoveManager.getInstance().BanMove();
-            infromation = infr.ItemType;
+            battleItemType = infr.ItemType;
             BattelManager.getInstance().InitMonsterPosition(infr.BattelModelID);
             BattelManager.getInstance().StartBattle();
             PanelManager.getInstance().ShowMask();

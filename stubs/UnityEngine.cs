@@ -204,7 +204,7 @@ namespace UnityEngine
 
         public Component GetComponent(Type type)
         {
-            Component found = Find(type);
+            Component found = FindComponent(type);
             if (found == null && !type.IsAbstract && !type.IsInterface)
             {
                 found = AddComponent(type);
@@ -213,7 +213,7 @@ namespace UnityEngine
         }
 
         /// <summary>The component of that type if it has one, without adding it.</summary>
-        public Component Find(Type type)
+        public Component FindComponent(Type type)
         {
             foreach (Component c in components)
             {

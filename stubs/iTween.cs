@@ -149,7 +149,7 @@ public class iTween : MonoBehaviour
     /// <summary>The enabled Collider on the object or, failing that, on one of its active children.</summary>
     private static Collider EnabledCollider(Transform t)
     {
-        Collider own = (Collider)t.gameObject.Find(typeof(Collider));
+        Collider own = (Collider)t.gameObject.FindComponent(typeof(Collider));
         if (own != null && own.enabled)
         {
             return own;
